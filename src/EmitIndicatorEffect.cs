@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour. It carries no logic.
+/// </summary>
+public class EmitIndicatorEffect : MonoBehaviour 
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
