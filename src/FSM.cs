@@ -60,7 +60,7 @@ public class FSMStateGuard : FSMState
         {
 
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckGuardChest(_snakeHead, out avoidanceVector))
+            if (SensorSystem.CheckGuardChest(_snakeHead, ref avoidanceVector))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 // This switches to the state that is already current, which still runs OnExit and
@@ -77,7 +77,7 @@ public class FSMStateGuard : FSMState
         if (fsmSys.HasState(STATETYPE.StateAvoidance))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckAvoidance(_snakeHead, null, out avoidanceVector, avoidanceCheckRadius))
+            if (SensorSystem.CheckAvoidance(_snakeHead, null, ref avoidanceVector, avoidanceCheckRadius))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateAvoidance);
@@ -186,8 +186,8 @@ public class FSMStateKillBig : FSMState
         // 猎杀大蛇
         if (fsmSys.HasState(STATETYPE.StateKillBig))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckKillBig(_snakeHead, out big, killBigBodyRatio))
+            SnakeHead big = null;
+            if (SensorSystem.CheckKillBig(_snakeHead, ref big, killBigBodyRatio))
             {
                 // CurrentState is still this state here because no ChangeState has run yet on this
                 // path, so the cast yields this instance.
@@ -206,10 +206,10 @@ public class FSMStateKillBig : FSMState
         // 逃离大蛇
         if (fsmSys.HasState(STATETYPE.StateEscape))
         {
-            SnakeHead big;
+            SnakeHead big = null;
             // The 3 is a literal argument to CheckEscape, shared by every state that checks escape
             // in this file.
-            if (SensorSystem.CheckEscape(_snakeHead, out big, 3))
+            if (SensorSystem.CheckEscape(_snakeHead, ref big, 3))
             {
                 if (SensorSystem.IsNeedEscape(_snakeHead, big, escapeEnclosedDegree))
                 {
@@ -223,7 +223,7 @@ public class FSMStateKillBig : FSMState
             Vector3 avoidanceVector = Vector3.zero;
             // The revenge target is passed as an extra argument, unlike in the states that pass
             // only the radius.
-            if (SensorSystem.CheckAvoidance(_snakeHead, null, out avoidanceVector, avoidanceCheckRadius, _snakeHead.revengeSnakeHead))
+            if (SensorSystem.CheckAvoidance(_snakeHead, null, ref avoidanceVector, avoidanceCheckRadius, _snakeHead.revengeSnakeHead))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateAvoidance);
@@ -351,7 +351,7 @@ public class FSMStatePursuitPowerUps : FSMState
             Vector3 food = Vector3.zero;
             // The 640 is the search range passed to CheckRevenge. The same literal is used in the
             // other states in this file.
-            if (SensorSystem.CheckRevenge(_snakeHead, out food, 640f))
+            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
             {
                 _snakeHead.destination = food;
                 fsmSys.ChangeState(STATETYPE.StateRevenge);
@@ -360,8 +360,8 @@ public class FSMStatePursuitPowerUps : FSMState
         //如果需要逃离
         if (fsmSys.HasState(STATETYPE.StateEscape))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckEscape(_snakeHead, out big, 3))
+            SnakeHead big = null;
+            if (SensorSystem.CheckEscape(_snakeHead, ref big, 3))
             {
                 if (SensorSystem.IsNeedEscape(_snakeHead, big, escapeEnclosedDegree))
                 {
@@ -373,7 +373,7 @@ public class FSMStatePursuitPowerUps : FSMState
         if (fsmSys.HasState(STATETYPE.StateAvoidance))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckAvoidance(_snakeHead, null, out avoidanceVector, avoidanceCheckRadius))
+            if (SensorSystem.CheckAvoidance(_snakeHead, null, ref avoidanceVector, avoidanceCheckRadius))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateAvoidance);
@@ -484,7 +484,7 @@ public class FSMStateRevenge : FSMState
         if (fsmSys.HasState(STATETYPE.StateWander))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckRevenge(_snakeHead, out food, 640f))
+            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
             {
                 _snakeHead.destination = food;
             }
@@ -496,8 +496,8 @@ public class FSMStateRevenge : FSMState
         //如果需要逃离
         if (fsmSys.HasState(STATETYPE.StateEscape))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckEscape(_snakeHead, out big, 3))
+            SnakeHead big = null;
+            if (SensorSystem.CheckEscape(_snakeHead, ref big, 3))
             {
                 if (SensorSystem.IsNeedEscape(_snakeHead, big, escapeEnclosedDegree))
                 {
@@ -509,7 +509,7 @@ public class FSMStateRevenge : FSMState
         if (fsmSys.HasState(STATETYPE.StateAvoidance))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckAvoidance(_snakeHead, null, out avoidanceVector, avoidanceCheckRadius, _snakeHead.revengeSnakeHead))
+            if (SensorSystem.CheckAvoidance(_snakeHead, null, ref avoidanceVector, avoidanceCheckRadius, _snakeHead.revengeSnakeHead))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateAvoidance);
@@ -677,7 +677,7 @@ public class FSMStateToEat : FSMState
             Vector3 food = Vector3.zero;
             // The food check runs only when a wander state exists. Without food in view it falls
             // back to wander, and the checks below can still override that.
-            if (SensorSystem.LookForFood(_snakeHead, out food))
+            if (SensorSystem.LookForFood(_snakeHead, ref food))
             {
                 _snakeHead.destination = food;
             }
@@ -691,7 +691,7 @@ public class FSMStateToEat : FSMState
         if (fsmSys.HasState(STATETYPE.StateApproach))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckApproach(_snakeHead, out food, approachDistance))
+            if (SensorSystem.CheckApproach(_snakeHead, ref food, approachDistance))
             {
                 // Unlike the other checks, this one does not assign the found position to the
                 // destination.
@@ -702,8 +702,8 @@ public class FSMStateToEat : FSMState
         // 检查是否需要猎杀大蛇
         if (fsmSys.HasState(STATETYPE.StateKillBig))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckKillBig(_snakeHead, out big, killBigBodyRatio))
+            SnakeHead big = null;
+            if (SensorSystem.CheckKillBig(_snakeHead, ref big, killBigBodyRatio))
             {
                 // After ChangeState, CurrentState is the kill-big state, so the cast and
                 // SetBigSnake act on that instance.
@@ -715,9 +715,9 @@ public class FSMStateToEat : FSMState
         //检查是否需要协助攻击
         if (fsmSys.HasState(STATETYPE.StateAssistAttack))
         {
-            SnakeHead _middle;
-            SnakeHead _enemy;
-            if (SensorSystem.CheckAssistAttack(_snakeHead, out _middle, out _enemy))
+            SnakeHead _middle = null;
+            SnakeHead _enemy = null;
+            if (SensorSystem.CheckAssistAttack(_snakeHead, ref _middle, ref _enemy))
             {
                 fsmSys.ChangeState(STATETYPE.StateAssistAttack);
                 (fsmSys.CurrentState as FSMStateAssistAttack).SetAssist(_middle, _enemy);
@@ -727,8 +727,8 @@ public class FSMStateToEat : FSMState
         //检查是否需要攻击
         if (fsmSys.HasState(STATETYPE.StateAttack))
         {
-            SnakeHead enemy;
-            if (SensorSystem.CheckAttack(_snakeHead, out enemy, attackBodyRatio))
+            SnakeHead enemy = null;
+            if (SensorSystem.CheckAttack(_snakeHead, ref enemy, attackBodyRatio))
             {
                 fsmSys.ChangeState(STATETYPE.StateAttack);
                 (fsmSys.CurrentState as FSMStateAttack).SetEnemy(enemy);
@@ -739,7 +739,7 @@ public class FSMStateToEat : FSMState
         if (fsmSys.HasState(STATETYPE.StateCompeteEat))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.LookForLargeFood(_snakeHead, out food, competeEatView))
+            if (SensorSystem.LookForLargeFood(_snakeHead, ref food, competeEatView))
             {
                 _snakeHead.destination = food;
                 fsmSys.ChangeState(STATETYPE.StateCompeteEat);
@@ -749,8 +749,8 @@ public class FSMStateToEat : FSMState
         //检查是否需要追逐小道具
         if (fsmSys.HasState(STATETYPE.StatePursuitPowerUps))
         {
-            PowerUps powerUp;
-            if (SensorSystem.LookForPowerUps(_snakeHead, out powerUp, powerUpSnakeView))
+            PowerUps powerUp = null;
+            if (SensorSystem.LookForPowerUps(_snakeHead, ref powerUp, powerUpSnakeView))
             {
                 // Pursuit is blocked for 7 s after the last give-up. Because powerUpGiveUpTime
                 // starts at the FSMSystem's creation time, it is also blocked for the first 7 s
@@ -767,7 +767,7 @@ public class FSMStateToEat : FSMState
         if (fsmSys.HasState(STATETYPE.StateRevenge))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckRevenge(_snakeHead, out food, 640f))
+            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
             {
                 _snakeHead.destination = food;
                 fsmSys.ChangeState(STATETYPE.StateRevenge);
@@ -777,8 +777,8 @@ public class FSMStateToEat : FSMState
         //检查是否需要逃离
         if (fsmSys.HasState(STATETYPE.StateEscape))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckEscape(_snakeHead, out big, 3))
+            SnakeHead big = null;
+            if (SensorSystem.CheckEscape(_snakeHead, ref big, 3))
             {
                 if (SensorSystem.IsNeedEscape(_snakeHead, big, escapeEnclosedDegree))
                 {
@@ -791,7 +791,7 @@ public class FSMStateToEat : FSMState
         if (fsmSys.HasState(STATETYPE.StateGuard))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckGuardChest(_snakeHead, out avoidanceVector))
+            if (SensorSystem.CheckGuardChest(_snakeHead, ref avoidanceVector))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateGuard);
@@ -802,7 +802,7 @@ public class FSMStateToEat : FSMState
         if (fsmSys.HasState(STATETYPE.StateAvoidance))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckAvoidance(_snakeHead, null, out avoidanceVector, avoidanceCheckRadius))
+            if (SensorSystem.CheckAvoidance(_snakeHead, null, ref avoidanceVector, avoidanceCheckRadius))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateAvoidance);
@@ -949,7 +949,7 @@ public class FSMStateWander : FSMState
         if (fsmSys.HasState(STATETYPE.StateToEat))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.LookForFood(_snakeHead, out food))
+            if (SensorSystem.LookForFood(_snakeHead, ref food))
             {
                 _snakeHead.destination = food;
                 // Wander moves to ToEat whenever food is in view. The higher-priority checks below
@@ -962,7 +962,7 @@ public class FSMStateWander : FSMState
         if (fsmSys.HasState(STATETYPE.StateApproach))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckApproach(_snakeHead, out food, approachDistance))
+            if (SensorSystem.CheckApproach(_snakeHead, ref food, approachDistance))
             {
                 fsmSys.ChangeState(STATETYPE.StateApproach);
             }
@@ -971,8 +971,8 @@ public class FSMStateWander : FSMState
         // 检查是否需要猎杀大蛇
         if (fsmSys.HasState(STATETYPE.StateKillBig))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckKillBig(_snakeHead, out big, killBigBodyRatio))
+            SnakeHead big = null;
+            if (SensorSystem.CheckKillBig(_snakeHead, ref big, killBigBodyRatio))
             {
                 fsmSys.ChangeState(STATETYPE.StateKillBig);
                 (fsmSys.CurrentState as FSMStateKillBig).SetBigSnake(big);
@@ -982,9 +982,9 @@ public class FSMStateWander : FSMState
         //检查是否需要协助攻击
         if (fsmSys.HasState(STATETYPE.StateAssistAttack))
         {
-            SnakeHead _middle;
-            SnakeHead _enemy;
-            if (SensorSystem.CheckAssistAttack(_snakeHead, out _middle, out _enemy))
+            SnakeHead _middle = null;
+            SnakeHead _enemy = null;
+            if (SensorSystem.CheckAssistAttack(_snakeHead, ref _middle, ref _enemy))
             {
                 fsmSys.ChangeState(STATETYPE.StateAssistAttack);
                 (fsmSys.CurrentState as FSMStateAssistAttack).SetAssist(_middle, _enemy);
@@ -995,7 +995,7 @@ public class FSMStateWander : FSMState
         if (fsmSys.HasState(STATETYPE.StateCompeteEat))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.LookForLargeFood(_snakeHead, out food, competeEatView))
+            if (SensorSystem.LookForLargeFood(_snakeHead, ref food, competeEatView))
             {
                 _snakeHead.destination = food;
                 fsmSys.ChangeState(STATETYPE.StateCompeteEat);
@@ -1005,8 +1005,8 @@ public class FSMStateWander : FSMState
         //检查是否需要追逐小道具
         if (fsmSys.HasState(STATETYPE.StatePursuitPowerUps))
         {
-            PowerUps powerUp;
-            if (SensorSystem.LookForPowerUps(_snakeHead, out powerUp, powerUpSnakeView))
+            PowerUps powerUp = null;
+            if (SensorSystem.LookForPowerUps(_snakeHead, ref powerUp, powerUpSnakeView))
             {
                 if ((Time.time - fsmSys.powerUpGiveUpTime) > 7)
                 {
@@ -1020,7 +1020,7 @@ public class FSMStateWander : FSMState
         if (fsmSys.HasState(STATETYPE.StateRevenge))
         {
             Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckRevenge(_snakeHead, out food, 640f))
+            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
             {
                 _snakeHead.destination = food;
                 fsmSys.ChangeState(STATETYPE.StateRevenge);
@@ -1030,8 +1030,8 @@ public class FSMStateWander : FSMState
         //检查是否需要逃离
         if (fsmSys.HasState(STATETYPE.StateEscape))
         {
-            SnakeHead big;
-            if (SensorSystem.CheckEscape(_snakeHead, out big, 3))
+            SnakeHead big = null;
+            if (SensorSystem.CheckEscape(_snakeHead, ref big, 3))
             {
                 if (SensorSystem.IsNeedEscape(_snakeHead, big, escapeEnclosedDegree))
                 {
@@ -1044,7 +1044,7 @@ public class FSMStateWander : FSMState
         if (fsmSys.HasState(STATETYPE.StateGuard))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckGuardChest(_snakeHead, out avoidanceVector))
+            if (SensorSystem.CheckGuardChest(_snakeHead, ref avoidanceVector))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateGuard);
@@ -1055,7 +1055,7 @@ public class FSMStateWander : FSMState
         if (fsmSys.HasState(STATETYPE.StateAvoidance))
         {
             Vector3 avoidanceVector = Vector3.zero;
-            if (SensorSystem.CheckAvoidance(_snakeHead, null, out avoidanceVector, avoidanceCheckRadius))
+            if (SensorSystem.CheckAvoidance(_snakeHead, null, ref avoidanceVector, avoidanceCheckRadius))
             {
                 _snakeHead.destination = _snakeHead.transform.position + avoidanceVector;
                 fsmSys.ChangeState(STATETYPE.StateAvoidance);
@@ -1150,7 +1150,7 @@ public class FSMSystem
     public void DeleteState(STATETYPE _stateType)
     {
         // Check for NullTransition before anything else
-        if (_stateType == STATETYPE.NONE)
+        if (_stateType == STATETYPE.NullStateType)
         {
             Debug.LogError("FSM ERROR: NullStateID is not allowed for a real state");
             return;

@@ -79,7 +79,7 @@ public class FSMGameStateSystem
 	public void DeleteState(GAMESTATETYPE _stateType)
 	{
 		//Check for NullStateID
-		if (_stateType == GAMESTATETYPE.GameStateNull)
+		if (_stateType == GAMESTATETYPE.NullStateType)
 		{
 			Debug.LogError("FSM ERROR: NullStateID is not allowed for a real state");
 			return;

@@ -460,6 +460,7 @@ public class UIManager : UnitySingletonPersistent<UIManager>
         {
             dialogMainMenuLogo.sprite = logoEnglish;
         }
+        ChangeLanguage();
     }
 
     void Update()

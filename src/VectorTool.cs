@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class VectorTool
+public static class VectorTool
 {
     /// <summary>
     /// Drops z so that 2D distance and physics math are not skewed by depth.
@@ -10,7 +10,7 @@ public class VectorTool
         return new Vector3(_vector3.x, _vector3.y, 0);
     }
 
-    public static Vector2 ToVector2(Vector3 _vector3)
+    public static Vector2 ToVector2(this Vector3 _vector3)
     {
         return new Vector2(_vector3.x, _vector3.y);
     }

@@ -1,0 +1,242 @@
+// Stand-in for the Unity engine (not the engine itself): the frame loop at a fixed 1/60 s step,
+// lifecycle callbacks, coroutines, deferred destroy, and the game clock.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+    public class WaitForSeconds : YieldInstruction { public float seconds; public WaitForSeconds(float s) { seconds = s; } }
+    public class WaitForEndOfFrame : YieldInstruction { }
+    public class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal float resumeTime;
+        internal int resumeFrame;
+        internal bool atEndOfFrame, stopped, done;
+        internal Coroutine waitingFor;
+        internal AsyncOperation waitingOp;
+    }
+
+    public static class Time
+    {
+        public const float FixedStep = 1f / 60f;
+        public static float timeScale = 1f;
+        public static float deltaTime => FixedStep * timeScale;
+        public static float unscaledDeltaTime => FixedStep;
+        public static float time { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float realtimeSinceStartup => unscaledTime;
+        public static int frameCount { get; internal set; }
+    }
+
+    /// <summary>The stand-in's frame loop, driven by the game's start.</summary>
+    public static class EngineLoop
+    {
+        internal static readonly List<GameObject> allObjects = new List<GameObject>();
+        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
+        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        /// <summary>Set by Application.Quit: the start ends the run.</summary>
+        public static bool quitRequested;
+        /// <summary>Runs once a frame after the scripts' updates (the start uses it for the event system).</summary>
+        public static event Action AfterFrame;
+
+        internal static IEnumerable<GameObject> SceneObjects() => allObjects.Where(g => !g.destroyed && !g.isAsset).ToList();
+
+        internal static MethodInfo Method(Type t, string name)
+        {
+            if (methods.TryGetValue((t, name), out MethodInfo m)) return m;
+            for (Type x = t; x != null && m == null; x = x.BaseType)
+                m = x.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                     .FirstOrDefault(mi => mi.Name == name && mi.GetParameters().Length == 0);
+            return methods[(t, name)] = m;
+        }
+
+        /// <summary>Calls a callback by name; an exception is logged and the frame goes on.</summary>
+        public static void Call(Component c, string name, params object[] args)
+        {
+            MethodInfo m = args.Length == 0 ? Method(c.GetType(), name) : MessageMethod(c.GetType(), name);
+            if (m == null) return;
+            try
+            {
+                object r = m.Invoke(c, m.GetParameters().Length == 0 ? null : args);
+                if (r is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
+            }
+            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+        }
+        private static MethodInfo MessageMethod(Type t, string name)
+        {
+            if (methods.TryGetValue((t, name + "/1"), out MethodInfo m)) return m;
+            for (Type x = t; x != null && m == null; x = x.BaseType)
+                m = x.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                     .FirstOrDefault(mi => mi.Name == name && mi.GetParameters().Length <= 1);
+            return methods[(t, name + "/1")] = m;
+        }
+
+        internal static void ComponentAdded(Component c)
+        {
+            if (c.gameObject.isAsset || !c.gameObject.activeInHierarchy) return;
+            Wake(c);
+        }
+        private static void Wake(Component c)
+        {
+            if (!(c is MonoBehaviour m) || m.awoken || m.destroyed) return;
+            m.awoken = true;
+            Call(m, "Awake");
+            if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, "OnEnable");
+        }
+
+        internal static void ActivationChanged(GameObject g, bool active)
+        {
+            if (g.isAsset) return;
+            foreach (Component c in g.components.ToList())
+            {
+                if (!(c is MonoBehaviour m)) continue;
+                if (active && !m.awoken) Wake(m);
+                else if (m.awoken && m.enabled) Call(m, active ? "OnEnable" : "OnDisable");
+            }
+            foreach (Transform child in g.transform)
+                if (child.gameObject.activeSelf) ActivationChanged(child.gameObject, active);
+        }
+
+        /// <summary>Wakes every component of a whole object tree that is active (for objects built by a scene).</summary>
+        public static void WakeTree(GameObject g)
+        {
+            if (!g.activeInHierarchy) return;
+            foreach (Component c in g.components.ToList()) Wake(c);
+            foreach (Transform child in g.transform) WakeTree(child.gameObject);
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            Coroutine co = new Coroutine { owner = owner };
+            co.stack.Push(routine);
+            Step(co);
+            if (!co.done) coroutines.Add(co);
+            return co;
+        }
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine co in coroutines) if (co.owner == (object)owner) co.stopped = true;
+        }
+
+        /// <summary>Runs a coroutine until its next wait.</summary>
+        private static void Step(Coroutine co)
+        {
+            co.atEndOfFrame = false;
+            co.waitingFor = null;
+            co.waitingOp = null;
+            while (co.stack.Count > 0 && !co.stopped)
+            {
+                IEnumerator top = co.stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception ex) { Debug.LogException(ex); co.done = true; return; }
+                if (!more) { co.stack.Pop(); continue; }
+                object y = top.Current;
+                if (y is WaitForSeconds w) { co.resumeTime = Time.time + w.seconds; co.resumeFrame = 0; return; }
+                if (y is WaitForEndOfFrame) { co.atEndOfFrame = true; return; }
+                if (y is Coroutine other) { if (!other.done) { co.waitingFor = other; return; } continue; }
+                if (y is AsyncOperation op) { if (!op.isDone) { co.waitingOp = op; return; } continue; }
+                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
+                co.resumeFrame = Time.frameCount + 1;
+                return;
+            }
+            co.done = true;
+        }
+
+        private static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine co in coroutines.ToList())
+            {
+                if (co.done || co.stopped) continue;
+                MonoBehaviour m = co.owner;
+                if (m.destroyed || !m.gameObject.activeInHierarchy) { co.stopped = true; continue; }
+                if (co.atEndOfFrame != endOfFrame) continue;
+                if (co.waitingFor != null && !co.waitingFor.done && !co.waitingFor.stopped) continue;
+                if (co.waitingOp != null && !co.waitingOp.isDone) continue;
+                if (!endOfFrame && co.waitingFor == null && co.waitingOp == null && (Time.time < co.resumeTime || Time.frameCount < co.resumeFrame)) continue;
+                Step(co);
+            }
+            coroutines.RemoveAll(c => c.done || c.stopped);
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay) => pendingDestroy.Add((obj, Time.time + delay));
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj.destroyed) return;
+            if (obj is GameObject g)
+            {
+                foreach (Transform child in g.transform) DestroyNow(child.gameObject);
+                foreach (Component c in g.components.ToList()) DestroyComponent(c);
+                g.transform.parent?.children.Remove(g.transform);
+                g.destroyed = true;
+                allObjects.Remove(g);
+            }
+            else if (obj is Component c)
+            {
+                if (c is Transform) { DestroyNow(c.gameObject); return; }
+                DestroyComponent(c);
+                c.gameObject.components.Remove(c);
+            }
+            else obj.destroyed = true;
+        }
+        private static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour m && m.awoken && !c.gameObject.isAsset)
+            {
+                if (m.enabled && m.gameObject.activeInHierarchy) Call(m, "OnDisable");
+                Call(m, "OnDestroy");
+            }
+            c.destroyed = true;
+        }
+
+        /// <summary>Runs one frame: physics triggers, Start, Update, coroutines, LateUpdate, end of frame.</summary>
+        public static void RunFrame()
+        {
+            Time.frameCount++;
+            Time.time += Time.deltaTime;
+            Time.unscaledTime += Time.unscaledDeltaTime;
+            List<MonoBehaviour> live = Behaviours();
+            foreach (MonoBehaviour m in live)
+                if (!m.started && Alive(m)) { m.started = true; Call(m, "Start"); }
+            foreach (MonoBehaviour m in live) if (m.started && Alive(m)) Call(m, "FixedUpdate");
+            Physics2D.Simulate();
+            foreach (MonoBehaviour m in live) if (m.started && Alive(m)) Call(m, "Update");
+            RunCoroutines(false);
+            foreach (MonoBehaviour m in live) if (m.started && Alive(m)) Call(m, "LateUpdate");
+            AfterFrame?.Invoke();
+            RunCoroutines(true);
+            foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
+            {
+                pendingDestroy.Remove(d);
+                if (d.obj) DestroyNow(d.obj);
+            }
+            SceneManagement.SceneManager.AfterFrame();
+        }
+        private static bool Alive(MonoBehaviour m) => !m.destroyed && m.awoken && m.enabled && m.gameObject.activeInHierarchy;
+        private static List<MonoBehaviour> Behaviours() =>
+            allObjects.Where(g => !g.isAsset && !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+
+        /// <summary>Runs whole frames for the given seconds of game time, stopping early on quit.</summary>
+        public static void Run(float seconds)
+        {
+            int frames = (int)Math.Round(seconds / Time.FixedStep);
+            for (int i = 0; i < frames && !quitRequested; i++) RunFrame();
+        }
+
+        /// <summary>Destroys every object not marked DontDestroyOnLoad (a scene change).</summary>
+        internal static void UnloadScene()
+        {
+            foreach (GameObject g in allObjects.ToList())
+                if (!g.isAsset && !g.destroyed && g.transform.parent == null && !g.persistent) DestroyNow(g);
+        }
+    }
+}

@@ -1,0 +1,196 @@
+// Stand-in for the Unity engine (not the engine itself): the UI components, the event system and
+// its pointer handler interfaces, UnityEvent, and TextMeshPro's text, keeping their state and
+// firing their events as the engine does.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction a) => listeners.Add(a);
+        public void RemoveListener(UnityAction a) => listeners.Remove(a);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> a) => listeners.Add(a);
+        public void RemoveListener(UnityAction<T0> a) => listeners.Remove(a);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke(T0 v) { foreach (UnityAction<T0> a in listeners.ToArray()) a(v); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public InputButton button;
+        public Vector2 position;
+        public GameObject pointerEnter;
+        public GameObject pointerPress;
+    }
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public class EventSystem : MonoBehaviour
+    {
+        private static EventSystem currentSystem;
+        public static EventSystem current
+        {
+            get { if (currentSystem == null) currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>(); return currentSystem; }
+            set => currentSystem = value;
+        }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => (RectTransform)transform;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+        public FontStyle fontStyle;
+        public TextAnchor alignment;
+        public float preferredHeight => fontSize * 1.2f * (text.Split('\n').Length);
+        public float preferredWidth => fontSize * 0.6f * text.Length;
+    }
+
+    public class Image : Graphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
+        public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
+    }
+
+    public static class LayoutUtility
+    {
+        /// <summary>The preferred height of the text on the object.</summary>
+        public static float GetPreferredHeight(RectTransform rect) =>
+            rect.GetComponent<Text>() is Text t && t != null ? t.preferredHeight
+            : rect.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text m && m != null ? m.preferredHeight : rect.sizeDelta.y;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        public void Select() => EventSystems.EventSystem.current.SetSelectedGameObject(gameObject);
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public float minValue, maxValue = 1f;
+        public bool wholeNumbers;
+        public SliderEvent onValueChanged = new SliderEvent();
+        private float current;
+        public float value
+        {
+            get => current;
+            set { float v = Mathf.Clamp(value, minValue, maxValue); if (v != current) { current = v; onValueChanged.Invoke(v); } }
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        private bool on = true;
+        public bool isOn
+        {
+            get => on;
+            set { if (value != on) { on = value; onValueChanged.Invoke(value); } }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public int characterLimit;
+        public Text textComponent;
+        public bool isFocused => EventSystems.EventSystem.current.currentSelectedGameObject == gameObject;
+        private string current = "";
+        public string text
+        {
+            get => current;
+            set
+            {
+                string v = value ?? "";
+                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+                if (v != current) { current = v; onValueChanged.Invoke(v); }
+            }
+        }
+        public void ActivateInputField() => Select();
+        public void DeactivateInputField() { }
+    }
+}
+
+namespace TMPro
+{
+    using UnityEngine;
+
+    [Flags] public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, UpperCase = 16 }
+    public enum TextAlignmentOptions { Left, Center, Right, TopLeft, Top, TopRight }
+
+    public class TMP_FontAsset : Object { }
+
+    public class TMP_Text : UnityEngine.UI.Graphic
+    {
+        public string text = "";
+        public TMP_FontAsset font;
+        public Material fontSharedMaterial;
+        public float fontSize = 36;
+        public FontStyles fontStyle;
+        public TextAlignmentOptions alignment;
+        public float preferredWidth => fontSize * 0.5f * LongestLine();
+        public float preferredHeight => fontSize * 1.2f * (text ?? "").Split('\n').Length;
+        private int longest;
+        private int LongestLine() { longest = 0; foreach (string l in (text ?? "").Split('\n')) longest = Math.Max(longest, l.Length); return longest; }
+        public float renderedWidth => preferredWidth;
+        public float renderedHeight => preferredHeight;
+        public void ForceMeshUpdate() { }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}

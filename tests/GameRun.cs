@@ -1,0 +1,66 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Runs the game as the README does (dotnet Game.dll in its build folder) on a fresh config folder,
+/// feeding typed commands and returning what it printed.
+/// </summary>
+public class GameRun
+{
+    public readonly string dataFolder = Path.Combine(Path.GetTempPath(), "snake-test-" + Guid.NewGuid().ToString("N"));
+
+    public static string GameFolder
+    {
+        get
+        {
+            // tests/bin/<Configuration>/net10.0 -> src/bin/<Configuration>/net10.0
+            DirectoryInfo own = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            return Path.Combine(own.Parent.Parent.Parent.Parent.FullName, "src", "bin", own.Parent.Name, own.Name);
+        }
+    }
+
+    public GameRun()
+    {
+        Directory.CreateDirectory(dataFolder);
+    }
+
+    /// <summary>Writes a file into the config folder before a run (a player's saved progress, say).</summary>
+    public void Save(string name, string text)
+    {
+        File.WriteAllText(Path.Combine(dataFolder, name), text);
+    }
+
+    public string Read(string name)
+    {
+        return File.ReadAllText(Path.Combine(dataFolder, name));
+    }
+
+    public string Play(params string[] commands)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "Game.dll")
+        {
+            WorkingDirectory = GameFolder,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        info.Environment["GAME_DATA_DIR"] = dataFolder;
+        using (Process game = Process.Start(info))
+        {
+            game.ErrorDataReceived += (s, e) => { };
+            game.BeginErrorReadLine();
+            game.StandardInput.Write(string.Join("\n", commands) + "\n");
+            game.StandardInput.Close();
+            string output = game.StandardOutput.ReadToEnd();
+            game.WaitForExit();
+            return output;
+        }
+    }
+
+    /// <summary>The lines of the last show in the output.</summary>
+    public static string LastShow(string output)
+    {
+        return output.Substring(output.LastIndexOf("state: ", StringComparison.Ordinal));
+    }
+}
