@@ -44,8 +44,7 @@ namespace UnityEngine
 
         /// <summary>Set by Application.Quit: the start ends the run.</summary>
         public static bool quitRequested;
-        /// <summary>Runs once a frame after the scripts' updates (the start uses it for the event system).</summary>
-        public static event Action AfterFrame;
+        internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 
         internal static IEnumerable<GameObject> SceneObjects() => allObjects.Where(g => !g.destroyed && !g.isAsset).ToList();
 
@@ -58,17 +57,47 @@ namespace UnityEngine
             return methods[(t, name)] = m;
         }
 
+        private static readonly Dictionary<(Type, string), Func<object, object>> callbacks = new Dictionary<(Type, string), Func<object, object>>();
+
+        /// <summary>A callback compiled once per type (reflection on every frame is slow).</summary>
+        private static Func<object, object> Callback(Type t, string name)
+        {
+            if (callbacks.TryGetValue((t, name), out Func<object, object> f)) return f;
+            MethodInfo m = Method(t, name);
+            if (m != null)
+            {
+                var self = System.Linq.Expressions.Expression.Parameter(typeof(object));
+                var call = System.Linq.Expressions.Expression.Call(System.Linq.Expressions.Expression.Convert(self, t), m);
+                System.Linq.Expressions.Expression body = m.ReturnType == typeof(void)
+                    ? System.Linq.Expressions.Expression.Block(call, System.Linq.Expressions.Expression.Constant(null))
+                    : (System.Linq.Expressions.Expression)System.Linq.Expressions.Expression.Convert(call, typeof(object));
+                f = System.Linq.Expressions.Expression.Lambda<Func<object, object>>(body, self).Compile();
+            }
+            return callbacks[(t, name)] = f;
+        }
+
         /// <summary>Calls a callback by name; an exception is logged and the frame goes on.</summary>
         public static void Call(Component c, string name, params object[] args)
         {
-            MethodInfo m = args.Length == 0 ? Method(c.GetType(), name) : MessageMethod(c.GetType(), name);
-            if (m == null) return;
             try
             {
-                object r = m.Invoke(c, m.GetParameters().Length == 0 ? null : args);
+                object r;
+                if (args.Length == 0)
+                {
+                    Func<object, object> f = Callback(c.GetType(), name);
+                    if (f == null) return;
+                    r = f(c);
+                }
+                else
+                {
+                    MethodInfo m = MessageMethod(c.GetType(), name);
+                    if (m == null) return;
+                    r = m.Invoke(c, m.GetParameters().Length == 0 ? null : args);
+                }
                 if (r is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+            catch (Exception ex) { Debug.LogException(ex); }
         }
         private static MethodInfo MessageMethod(Type t, string name)
         {
@@ -196,6 +225,8 @@ namespace UnityEngine
                 Call(m, "OnDestroy");
             }
             c.destroyed = true;
+            if (c is Collider2D collider) Physics2D.all.Remove(collider);
+            if (c is MonoBehaviour behaviour) behaviours.Remove(behaviour);
         }
 
         /// <summary>Runs one frame: physics triggers, Start, Update, coroutines, LateUpdate, end of frame.</summary>
@@ -212,7 +243,6 @@ namespace UnityEngine
             foreach (MonoBehaviour m in live) if (m.started && Alive(m)) Call(m, "Update");
             RunCoroutines(false);
             foreach (MonoBehaviour m in live) if (m.started && Alive(m)) Call(m, "LateUpdate");
-            AfterFrame?.Invoke();
             RunCoroutines(true);
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
             {
@@ -222,8 +252,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.AfterFrame();
         }
         private static bool Alive(MonoBehaviour m) => !m.destroyed && m.awoken && m.enabled && m.gameObject.activeInHierarchy;
-        private static List<MonoBehaviour> Behaviours() =>
-            allObjects.Where(g => !g.isAsset && !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        private static List<MonoBehaviour> Behaviours() => behaviours.Where(m => m.awoken && m.enabled && m.gameObject.activeInHierarchy).ToList();
 
         /// <summary>Runs whole frames for the given seconds of game time, stopping early on quit.</summary>
         public static void Run(float seconds)

@@ -94,6 +94,8 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
+            if (c is Collider2D collider && !isAsset) Physics2D.all.Add(collider);
+            if (c is MonoBehaviour behaviour && !isAsset) EngineLoop.behaviours.Add(behaviour);
         }
 
         public GameObject gameObject => this;

@@ -69,9 +69,11 @@ namespace UnityEngine
     {
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
+        /// <summary>Every collider made in a scene, kept as components are added and destroyed.</summary>
+        internal static readonly List<Collider2D> all = new List<Collider2D>();
+
         private static IEnumerable<Collider2D> Colliders(int layerMask) =>
-            EngineLoop.allObjects.Where(g => !g.isAsset && !g.destroyed && (layerMask & (1 << g.layer)) != 0 && g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.Live);
+            all.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Live);
 
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = -1)
         {
@@ -92,10 +94,10 @@ namespace UnityEngine
         /// and one has a Rigidbody2D, found through a grid of cells.</summary>
         internal static void Simulate()
         {
-            List<Collider2D> all = Colliders(-1).ToList();
+            List<Collider2D> live = Colliders(-1).ToList();
             const float cell = 128f;
             Dictionary<(int, int), List<Collider2D>> grid = new Dictionary<(int, int), List<Collider2D>>();
-            foreach (Collider2D c in all)
+            foreach (Collider2D c in live)
             {
                 Vector2 p = c.Center;
                 float r = c.Reach;

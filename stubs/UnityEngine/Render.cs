@@ -21,13 +21,14 @@ namespace UnityEngine
         public Vector3 extents => size / 2f;
     }
 
-    /// <summary>Blank art: 64 x 64 pixels at 1 pixel a world unit.</summary>
+    /// <summary>Blank art: 64 x 64 pixels (or the size its text file in Resources gives) at 1 pixel a world unit.</summary>
     public class Sprite : Object
     {
+        internal Vector2 size = new Vector2(64, 64);
         public Texture2D texture = new Texture2D();
-        public Rect rect => new Rect(0, 0, 64, 64);
+        public Rect rect => new Rect(0, 0, size.x, size.y);
         public float pixelsPerUnit => 1f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(64, 64, 0));
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(size.x, size.y, 0));
     }
 
     public class Renderer : Component
