@@ -135,6 +135,8 @@ public static class GameStart
             UnityEngine.Object.Destroy(control.gameObject);
         }
         ui.levelHintBar.gameObject.SetActive(false);
+        // The god mode label's text is the scene's; the code only shows and hides it.
+        ui.godModeText.text = "God Mode";
 
         // The score dialog's seven unit labels, which GameStateScore takes in order.
         for (int i = 1; i <= 7; i++)
@@ -236,6 +238,8 @@ public class TypedCommands
             case "leave":
             case "click":
             case "slide":
+                // The event system answers in a frame, after the Start of what the last command opened.
+                EngineLoop.RunFrame();
                 string name = command == "slide" ? rest.Substring(0, rest.LastIndexOf(' ')) : rest;
                 GameObject target = FindActive(name);
                 if (target == null)

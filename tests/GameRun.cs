@@ -31,6 +31,19 @@ public class GameRun
         File.WriteAllText(Path.Combine(dataFolder, name), text);
     }
 
+    /// <summary>
+    /// Makes NAME the current player, as the game saves one: config.txt from the shipped defaults
+    /// naming the player, and user_NAME.txt (Unicode) with the given keys over a fresh player's.
+    /// </summary>
+    public void Player(string name, params string[] keys)
+    {
+        string config = File.ReadAllText(Path.Combine(GameFolder, "Config", "config.txt"));
+        Save("config.txt", config.Replace("PlayerName=", "user=" + name + "\nPlayerName=" + name));
+        string user = "currentLevelID=1\nsingleLevelID=1\nteamLevelID=41\ntotalCoins=0\nteamModeUnlock=False\n"
+            + "eggLevelUnlock=False\neggLevelPlayed=False\nshowMarketVideo=False\n" + string.Join("\n", keys);
+        File.WriteAllText(Path.Combine(dataFolder, "user_" + name + ".txt"), user, System.Text.Encoding.Unicode);
+    }
+
     public string Read(string name)
     {
         return File.ReadAllText(Path.Combine(dataFolder, name));

@@ -125,7 +125,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            if (isPlaceholder && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
+            if (isPlaceholder && !type.IsAbstract && type.Assembly == typeof(Object).Assembly) return AddComponent(type);
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

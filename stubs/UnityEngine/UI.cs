@@ -90,7 +90,8 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public float fillAmount = 1f;
+        private float fill = 1f;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public bool preserveAspect;
         public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
     }

@@ -1,0 +1,40 @@
+using Xunit;
+
+public class PlayTests
+{
+    [Fact]
+    public void AdventureLevelPlaysTheSnakeEatsAPowerUpAndTheClockRuns()
+    {
+        GameRun run = new GameRun();
+        run.Player("Anna", "currentLevelID=3", "singleLevelID=3");
+        string output = run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "wait 2", "show",
+            "click LevelMessage_BtnOk", "mouse 1000 384", "hold Space", "wait 1.5", "release Space", "wait 1", "show");
+        string before = output.Substring(0, output.LastIndexOf("state: "));
+        Assert.Contains("toolBarLength/Text: 10/40", before);
+        Assert.Contains("toolBarClock/Text: 2:30", before);
+        string play = GameRun.LastShow(output);
+        Assert.StartsWith("state: GameStatePlayLevel", play);
+        // Speeding right takes the head over the level's grow-up power-up, worth 13 segments here.
+        Assert.Matches(@"toolBarLength/Text: 2\d/40", play);
+        Assert.Matches(@"toolBarClock/Text: 2:2\d", play);
+    }
+
+    [Fact]
+    public void PopMenuPausesResumesAndLeadsBackToTheMainMenu()
+    {
+        GameRun run = new GameRun();
+        run.Player("Anna");
+        string output = run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "wait 2", "click LevelMessage_BtnOk",
+            "press Escape", "show", "click PopMenu_BtnContinue", "show", "press Mouse1", "click PopMenu_BtnOption", "show",
+            "click Option_BtnOK", "click PopMenu_BtnHelp", "show", "click Help_BtnClose", "click PopMenu_BtnContinue",
+            "click PlayLevelToolBar_BtnMenu", "click PopMenu_BtnMainMenu", "show", "click Confirm_BtnYes", "wait 1", "show");
+        string[] states = System.Text.RegularExpressions.Regex.Split(output, "state: ");
+        Assert.StartsWith("GameStatePopMenu", states[1]);
+        Assert.Contains("PopMenu_BtnContinue/Text: Continue", states[1]);
+        Assert.StartsWith("GameStatePlayLevel", states[2]);
+        Assert.StartsWith("GameStateOption", states[3]);
+        Assert.StartsWith("GameStateHelp", states[4]);
+        Assert.StartsWith("GameStateConfirm", states[5]);
+        Assert.StartsWith("GameStateMainMenu", states[6]);
+    }
+}
