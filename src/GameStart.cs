@@ -342,7 +342,7 @@ public class TypedCommands
     {
         StateManager stateManager = UnityEngine.Object.FindObjectOfType<StateManager>();
         FSMGameStateSystem system = stateManager != null ? stateManager.GetGameStateSystem() : null;
-        output.WriteLine("state: " + (system != null ? system.CurrentStateType.ToString() : "loading " + SceneManager.GetActiveScene().name));
+        output.WriteLine("state: " + (system != null ? system.CurrentStateType.ToString() : ("loading " + SceneManager.GetActiveScene().name).Trim()));
         foreach (Transform t in ActiveObjects())
         {
             string shown = null;
