@@ -68,7 +68,7 @@ namespace UnityEngine
                 bool engine = x.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !engine) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly && !engine) continue;
                     if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
                 }
             }
