@@ -253,12 +253,12 @@ public class TypedCommands
     }
 
     /// <summary>
-    /// Sends the pointer events in the event system's order: enter, down, up, click, then the
-    /// Button's onClick or the Toggle's flip.
+    /// Sends the pointer events in the event system's order: enter, down (which selects), up, then
+    /// the Button's onClick or the Toggle's flip.
     /// </summary>
     void Pointer(string command, GameObject target, float value)
     {
-        PointerEventData data = new PointerEventData { position = Input.mousePosition, pointerEnter = target, pointerPress = target };
+        PointerEventData data = new PointerEventData();
         MonoBehaviour[] handlers = target.GetComponents<MonoBehaviour>();
         if (command == "leave")
         {
@@ -281,9 +281,7 @@ public class TypedCommands
         {
             selectable.Select();
         }
-        foreach (IPointerDownHandler h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (IPointerUpHandler h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
-        foreach (IPointerClickHandler h in handlers.OfType<IPointerClickHandler>()) h.OnPointerClick(data);
         Button button = Existing<Button>(target);
         if (button != null && button.enabled && button.interactable)
         {

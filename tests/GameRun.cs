@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Runs the game as the README does (dotnet Game.dll in its build folder) on a fresh config folder,
@@ -69,6 +70,12 @@ public class GameRun
             game.WaitForExit();
             return output;
         }
+    }
+
+    /// <summary>Each show in the output, in order.</summary>
+    public static string[] Shows(string output)
+    {
+        return output.Split("state: ").Skip(1).Select(s => "state: " + s).ToArray();
     }
 
     /// <summary>The lines of the last show in the output.</summary>

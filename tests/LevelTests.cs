@@ -10,12 +10,6 @@ public class LevelTests
 {
     static readonly string[] God = { "wait 15", "hold LeftControl", "hold LeftAlt", "press J", "release LeftControl", "release LeftAlt" };
 
-    /// <summary>Each show in the output, in order.</summary>
-    static string[] Shows(string output)
-    {
-        return Regex.Split(output, "(?=state: )").Where(s => s.StartsWith("state: ")).ToArray();
-    }
-
     /// <summary>God mode on, then the main menu button, the level's message and the arrow key.</summary>
     static string[] GodPlay(string button, string arrow, params string[] then)
     {
@@ -28,7 +22,7 @@ public class LevelTests
         GameRun run = new GameRun();
         run.Player("Bob", "totalCoins=100");
         // Heading right, the snake eats its way from length 10 to level 1's 12 within a few runs to the wall.
-        string[] shows = Shows(run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk",
+        string[] shows = GameRun.Shows(run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk",
             "mouse 900 400", "wait 70", "show", "click Score_BtnMainMenu", "wait 1", "show"));
         string saved = run.Read("user_Bob.txt");
         int total = int.Parse(Regex.Match(saved, @"totalCoins=(\d+)").Groups[1].Value);
@@ -47,7 +41,7 @@ public class LevelTests
     {
         GameRun run = new GameRun();
         run.Player("Bob");
-        string[] shows = Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "RightArrow",
+        string[] shows = GameRun.Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "RightArrow",
             "wait 1", "show", "wait 14", "show", "click Score_BtnNext", "wait 1", "show")));
         Assert.StartsWith("state: GameStateCutSceneSuccess", shows[1]);
         Assert.StartsWith("state: GameStateScore", shows[2]);
@@ -65,7 +59,7 @@ public class LevelTests
         // Turning in a tight circle, the snake stays at length 10 of 12 until level 1's 2 minutes are up.
         string[] circle = Enumerable.Repeat(new[] { "mouse 712 384", "wait 0.2", "mouse 512 584", "wait 0.2",
             "mouse 312 384", "wait 0.2", "mouse 512 184", "wait 0.2" }, 150).SelectMany(c => c).ToArray();
-        string[] shows = Shows(run.Play(new[] { "wait 15", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk" }
+        string[] shows = GameRun.Shows(run.Play(new[] { "wait 15", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk" }
             .Concat(circle).Concat(new[] { "wait 2", "show", "wait 6", "show", "click Retry_BtnRetry", "wait 1", "show" }).ToArray()));
         Assert.StartsWith("state: GameStateCutSceneRetry", shows[0]);
         Assert.StartsWith("state: GameStateRetry", shows[1]);
@@ -80,7 +74,7 @@ public class LevelTests
     {
         GameRun run = new GameRun();
         run.Player("Bob", "currentLevelID=5", "singleLevelID=5");
-        string[] shows = Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "LeftArrow",
+        string[] shows = GameRun.Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "LeftArrow",
             "wait 1", "show", "wait 6", "show", "click Retry_BtnRetry", "wait 1", "show")));
         Assert.StartsWith("state: GameStateCutSceneRetry", shows[1]);
         Assert.StartsWith("state: GameStateRetry", shows[2]);
@@ -96,7 +90,7 @@ public class LevelTests
         GameRun run = new GameRun();
         // Replaying the adventure: the egg level was unlocked the first time through.
         run.Player("Bob", "currentLevelID=40", "singleLevelID=40", "eggLevelUnlock=True", "eggLevelPlayed=True");
-        string[] shows = Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "RightArrow",
+        string[] shows = GameRun.Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "RightArrow",
             "wait 15", "click Score_BtnNext", "wait 1", "show", "wait 22", "show", "click Credits_BtnOk", "wait 1", "show")));
         Assert.StartsWith("state: GameStateCredits", shows[1]);
         Assert.DoesNotContain("Credits_BtnOk", shows[1]);
@@ -120,7 +114,7 @@ public class LevelTests
         Assert.Contains("teamModeUnlock=True", run.Read("user_Bob.txt"));
 
         run.Player("Bob", "totalCoins=12501", "teamModeUnlock=True", "teamLevelID=60");
-        string[] shows = Shows(run.Play(GodPlay("MainMenu_BtnTeamMode", "RightArrow",
+        string[] shows = GameRun.Shows(run.Play(GodPlay("MainMenu_BtnTeamMode", "RightArrow",
             "wait 15", "click Score_BtnNext", "wait 1", "show", "click LevelMessage_BtnOk", "wait 1", "show")));
         Assert.Contains("LevelText: Team Level 20", shows[0]);
         Assert.StartsWith("state: GameStateTeamModeEndMessage", shows[1]);
@@ -141,7 +135,7 @@ public class LevelTests
 
         // The first time through, after the credits, the egg level's end leads to its message.
         run.Player("Bob", "currentLevelID=61", "singleLevelID=61");
-        string[] shows = Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "RightArrow",
+        string[] shows = GameRun.Shows(run.Play(GodPlay("MainMenu_BtnPlayAdventure", "RightArrow",
             "wait 15", "show", "click Score_BtnNext", "wait 1", "show", "click LevelMessage_BtnOk", "wait 2", "show")));
         Assert.Contains("Collect 100 coins", shows[0]);
         Assert.Contains("ScoreText_LevelNumber: Egg Level", shows[1]);
@@ -157,7 +151,7 @@ public class LevelTests
         GameRun run = new GameRun();
         string output = run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "click enterName_Input", "type Anna", "press Return",
             "wait 1", "show", "wait 17", "show");
-        string[] shows = Shows(output);
+        string[] shows = GameRun.Shows(output);
         Assert.Contains("Analytics showVideo", output);
         // The AI plays the demo levels without the tool bar or a goal message.
         Assert.StartsWith("state: GameStatePlayLevel", shows[0]);

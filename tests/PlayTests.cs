@@ -28,13 +28,13 @@ public class PlayTests
             "press Escape", "show", "click PopMenu_BtnContinue", "show", "press Mouse1", "click PopMenu_BtnOption", "show",
             "click Option_BtnOK", "click PopMenu_BtnHelp", "show", "click Help_BtnClose", "click PopMenu_BtnContinue",
             "click PlayLevelToolBar_BtnMenu", "click PopMenu_BtnMainMenu", "show", "click Confirm_BtnYes", "wait 1", "show");
-        string[] states = System.Text.RegularExpressions.Regex.Split(output, "state: ");
-        Assert.StartsWith("GameStatePopMenu", states[1]);
-        Assert.Contains("PopMenu_BtnContinue/Text: Continue", states[1]);
-        Assert.StartsWith("GameStatePlayLevel", states[2]);
-        Assert.StartsWith("GameStateOption", states[3]);
-        Assert.StartsWith("GameStateHelp", states[4]);
-        Assert.StartsWith("GameStateConfirm", states[5]);
-        Assert.StartsWith("GameStateMainMenu", states[6]);
+        string[] states = GameRun.Shows(output);
+        Assert.StartsWith("state: GameStatePopMenu", states[0]);
+        Assert.Contains("PopMenu_BtnContinue/Text: Continue", states[0]);
+        Assert.StartsWith("state: GameStatePlayLevel", states[1]);
+        Assert.StartsWith("state: GameStateOption", states[2]);
+        Assert.StartsWith("state: GameStateHelp", states[3]);
+        Assert.StartsWith("state: GameStateConfirm", states[4]);
+        Assert.StartsWith("state: GameStateMainMenu", states[5]);
     }
 }

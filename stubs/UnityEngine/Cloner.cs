@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             GameObject source = (original as GameObject) ?? (original as Component)?.gameObject;
             if (source == null) return original;
@@ -20,8 +20,9 @@ namespace UnityEngine
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             copy.name = source.name + "(Clone)";
             Transform t = copy.transform;
-            if (parent != null) t.SetParent(parent, false);
-            else { t.localPosition = source.transform.position; t.localRotation = source.transform.rotation; t.localScale = source.transform.lossyScale; }
+            t.localPosition = source.transform.position;
+            t.localRotation = source.transform.rotation;
+            t.localScale = source.transform.lossyScale;
             EngineLoop.WakeTree(copy);
             return original is GameObject ? copy : map[original];
         }
@@ -56,7 +57,7 @@ namespace UnityEngine
             to.localPosition = from.localPosition;
             to.localRotation = from.localRotation;
             to.localScale = from.localScale;
-            if (from is RectTransform a && to is RectTransform b) { b.sizeDelta = a.sizeDelta; b.pivot = a.pivot; }
+            if (from is RectTransform a && to is RectTransform b) { b.sizeDelta = a.sizeDelta; }
         }
 
         /// <summary>The fields the engine serializes: public or [SerializeField] ones for game scripts; all of an

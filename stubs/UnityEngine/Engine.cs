@@ -11,24 +11,16 @@ namespace UnityEngine
         /// <summary>Where the log goes (the start's output).</summary>
         public static Action<string> sink = s => Console.Error.WriteLine(s);
         public static void Log(object message) => sink(message?.ToString());
-        public static void LogWarning(object message) => sink("Warning: " + message);
         public static void LogError(object message) => sink("Error: " + message);
         public static void LogException(Exception e) => sink("Exception: " + e);
     }
 
-    public enum RuntimePlatform { LinuxPlayer }
-
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isPlaying => true;
-        public static int targetFrameRate = 60;
-        public static bool runInBackground;
         /// <summary>GAME_DATA_DIR when set, else a per-user folder.</summary>
         public static string persistentDataPath =>
             Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d
             : System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "snake-game");
-        public static string dataPath => Environment.CurrentDirectory;
         public static void Quit() { EngineLoop.quitRequested = true; }
     }
 
@@ -67,7 +59,6 @@ namespace UnityEngine
         private static readonly Dictionary<KeyCode, int> upAt = new Dictionary<KeyCode, int>();
         public static Vector3 mousePosition;
         public static float scroll;
-        public static string inputString = "";
 
         /// <summary>Holds or releases a key from the next frame on.</summary>
         public static void SetKey(KeyCode key, bool down)
@@ -80,10 +71,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => downAt.TryGetValue(key, out int f) && f == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => upAt.TryGetValue(key, out int f) && f == Time.frameCount;
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
         public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scroll : 0f;
-        public static bool anyKey => held.Count > 0;
     }
 
     public struct LayerMask
@@ -101,9 +90,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera on the 1024 x 768 screen.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 384f;
-        public Color backgroundColor = Color.black;
         public static Camera main =>
             EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         private float UnitsPerPixel => orthographicSize * 2f / Screen.height;

@@ -14,12 +14,10 @@ namespace UnityEngine
     public class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal float resumeTime;
         internal int resumeFrame;
-        internal bool atEndOfFrame, stopped, done;
-        internal Coroutine waitingFor;
-        internal AsyncOperation waitingOp;
+        internal bool atEndOfFrame, done;
     }
 
     public static class Time
@@ -27,10 +25,7 @@ namespace UnityEngine
         public const float FixedStep = 1f / 60f;
         public static float timeScale = 1f;
         public static float deltaTime => FixedStep * timeScale;
-        public static float unscaledDeltaTime => FixedStep;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; internal set; }
     }
 
@@ -135,7 +130,7 @@ namespace UnityEngine
         }
 
         /// <summary>Wakes every component of a whole object tree that is active (for objects built by a scene).</summary>
-        public static void WakeTree(GameObject g)
+        internal static void WakeTree(GameObject g)
         {
             if (!g.activeInHierarchy) return;
             foreach (Component c in g.components.ToList()) Wake(c);
@@ -144,56 +139,38 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             Step(co);
             if (!co.done) coroutines.Add(co);
             return co;
-        }
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines) if (co.owner == (object)owner) co.stopped = true;
         }
 
         /// <summary>Runs a coroutine until its next wait.</summary>
         private static void Step(Coroutine co)
         {
             co.atEndOfFrame = false;
-            co.waitingFor = null;
-            co.waitingOp = null;
-            while (co.stack.Count > 0 && !co.stopped)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception ex) { Debug.LogException(ex); co.done = true; return; }
-                if (!more) { co.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is WaitForSeconds w) { co.resumeTime = Time.time + w.seconds; co.resumeFrame = 0; return; }
-                if (y is WaitForEndOfFrame) { co.atEndOfFrame = true; return; }
-                if (y is Coroutine other) { if (!other.done) { co.waitingFor = other; return; } continue; }
-                if (y is AsyncOperation op) { if (!op.isDone) { co.waitingOp = op; return; } continue; }
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                co.resumeFrame = Time.frameCount + 1;
-                return;
-            }
-            co.done = true;
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception ex) { Debug.LogException(ex); co.done = true; return; }
+            if (!more) { co.done = true; return; }
+            object y = co.routine.Current;
+            if (y is WaitForSeconds w) { co.resumeTime = Time.time + w.seconds; co.resumeFrame = 0; }
+            else if (y is WaitForEndOfFrame) co.atEndOfFrame = true;
+            else co.resumeFrame = Time.frameCount + 1;
         }
 
         private static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in coroutines.ToList())
             {
-                if (co.done || co.stopped) continue;
+                if (co.done) continue;
                 MonoBehaviour m = co.owner;
-                if (m.destroyed || !m.gameObject.activeInHierarchy) { co.stopped = true; continue; }
+                if (m.destroyed || !m.gameObject.activeInHierarchy) { co.done = true; continue; }
                 if (co.atEndOfFrame != endOfFrame) continue;
-                if (co.waitingFor != null && !co.waitingFor.done && !co.waitingFor.stopped) continue;
-                if (co.waitingOp != null && !co.waitingOp.isDone) continue;
-                if (!endOfFrame && co.waitingFor == null && co.waitingOp == null && (Time.time < co.resumeTime || Time.frameCount < co.resumeFrame)) continue;
+                if (!endOfFrame && (Time.time < co.resumeTime || Time.frameCount < co.resumeFrame)) continue;
                 Step(co);
             }
-            coroutines.RemoveAll(c => c.done || c.stopped);
+            coroutines.RemoveAll(c => c.done);
         }
 
         internal static void ScheduleDestroy(Object obj, float delay) => pendingDestroy.Add((obj, Time.time + delay));
@@ -234,7 +211,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += Time.unscaledDeltaTime;
             List<MonoBehaviour> live = Behaviours();
             foreach (MonoBehaviour m in live)
                 if (!m.started && Alive(m)) { m.started = true; Call(m, "Start"); }

@@ -5,16 +5,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
-    public class Rigidbody2D : Component
-    {
-        public RigidbodyType2D bodyType = RigidbodyType2D.Kinematic;
-        public bool isKinematic = true;
-        public float gravityScale;
-        public Vector2 velocity;
-        public bool simulated = true;
-    }
+    /// <summary>A body: a trigger pair needs one on either side.</summary>
+    public class Rigidbody2D : Component { }
 
     public class Collider2D : Behaviour
     {
@@ -47,7 +39,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal Vector2 Half { get { Vector3 s = transform.lossyScale; return new Vector2(Mathf.Abs(size.x * s.x) / 2, Mathf.Abs(size.y * s.y) / 2); } }
         internal override float Reach => Half.magnitude;
         internal override bool Overlaps(Vector2 p, float r)
@@ -87,8 +79,6 @@ namespace UnityEngine
         }
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1) =>
             Colliders(layerMask).Where(c => c.Overlaps(point, radius)).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1) =>
-            Colliders(layerMask).FirstOrDefault(c => c.Overlaps(point, radius));
 
         /// <summary>Sends OnTriggerEnter2D / Stay / Exit between overlapping colliders where one is a trigger
         /// and one has a Rigidbody2D, found through a grid of cells.</summary>

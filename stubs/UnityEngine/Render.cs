@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (not the engine itself): art, sprites, audio, animator and particle
 // components keep the state that the game sets and reads; nothing is drawn or heard.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size / 2f;
     }
 
     /// <summary>Blank art: 64 x 64 pixels (or the size its text file in Resources gives) at 1 pixel a world unit.</summary>
@@ -27,7 +25,6 @@ namespace UnityEngine
         internal Vector2 size = new Vector2(64, 64);
         public Texture2D texture = new Texture2D();
         public Rect rect => new Rect(0, 0, size.x, size.y);
-        public float pixelsPerUnit => 1f;
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(size.x, size.y, 0));
     }
 
@@ -35,16 +32,12 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material material = new Material();
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale * 64f);
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class AudioListener : Behaviour { public static float volume = 1f; }
@@ -54,43 +47,28 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop, mute, playOnAwake, ignoreListenerVolume;
+        public bool loop, ignoreListenerVolume;
         public bool isPlaying { get; private set; }
         private float startedAt;
         public float time => isPlaying ? Time.time - startedAt : 0f;
         public void Play() { isPlaying = clip != null; startedAt = Time.time; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) { }
     }
 
     public class Animator : Behaviour
     {
-        public float speed = 1f;
-        /// <summary>The state last played, and what the game set on it.</summary>
+        /// <summary>The state last played.</summary>
         public string currentState;
-        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void Play(string state) { currentState = state; }
         public void Play(string state, int layer) { currentState = state; }
         public void Play(string state, int layer, float normalizedTime) { currentState = state; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool v) { parameters[name] = v; }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
-        public void SetFloat(string name, float v) { parameters[name] = v; }
-        public void SetInteger(string name, int v) { parameters[name] = v; }
         public int GetLayerIndex(string name) => name == "Base Layer" ? 0 : -1;
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
-        public int particleCount => isPlaying ? 1 : 0;
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { }
-        public void Emit(int count) { }
     }
 }

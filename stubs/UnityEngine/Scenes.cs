@@ -8,19 +8,15 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        internal bool activated;
         internal Action complete;
         public bool allowSceneActivation { get; set; } = true;
         /// <summary>Loading runs to 0.9, then waits for allowSceneActivation, as the engine does.</summary>
         public float progress { get; internal set; }
-        public bool isDone => activated;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene { public string name; }
 
     public static class SceneManager
@@ -33,9 +29,6 @@ namespace UnityEngine.SceneManagement
         public static void Register(string name, Action build) => builders[name] = build;
 
         public static Scene GetActiveScene() => new Scene { name = active };
-
-        public static void LoadScene(string name) => Build(name);
-        public static void LoadScene(int index) => Build("" + index);
 
         private static void Build(string name)
         {
@@ -63,7 +56,6 @@ namespace UnityEngine.SceneManagement
                 {
                     loading.Remove(op);
                     op.progress = 1f;
-                    op.activated = true;
                     op.complete();
                 }
             }

@@ -3,6 +3,7 @@
 // firing their events as the engine does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -13,8 +14,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) => listeners.Add(a);
-        public void RemoveListener(UnityAction a) => listeners.Remove(a);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
@@ -22,8 +21,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => listeners.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => listeners.Remove(a);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 v) { foreach (UnityAction<T0> a in listeners.ToArray()) a(v); }
     }
 }
@@ -31,20 +28,11 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left, Right, Middle }
-        public InputButton button;
-        public Vector2 position;
-        public GameObject pointerEnter;
-        public GameObject pointerPress;
-    }
+    public class PointerEventData : BaseEventData { }
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class EventSystem : MonoBehaviour
     {
@@ -64,13 +52,10 @@ namespace UnityEngine.UI
     using UnityEngine.Events;
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -80,20 +65,14 @@ namespace UnityEngine.UI
         public Font font;
         public int fontSize = 14;
         public FontStyle fontStyle;
-        public TextAnchor alignment;
         public float preferredHeight => fontSize * 1.2f * (text.Split('\n').Length);
-        public float preferredWidth => fontSize * 0.6f * text.Length;
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
         private float fill = 1f;
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-        public bool preserveAspect;
-        public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
 
     public static class LayoutUtility
@@ -120,7 +99,6 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public float minValue, maxValue = 1f;
-        public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
         private float current;
         public float value
@@ -144,13 +122,8 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public int characterLimit;
-        public Text textComponent;
-        public bool isFocused => EventSystems.EventSystem.current.currentSelectedGameObject == gameObject;
         private string current = "";
         public string text
         {
@@ -158,12 +131,10 @@ namespace UnityEngine.UI
             set
             {
                 string v = value ?? "";
-                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
                 if (v != current) { current = v; onValueChanged.Invoke(v); }
             }
         }
         public void ActivateInputField() => Select();
-        public void DeactivateInputField() { }
     }
 }
 
@@ -172,7 +143,6 @@ namespace TMPro
     using UnityEngine;
 
     [Flags] public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, UpperCase = 16 }
-    public enum TextAlignmentOptions { Left, Center, Right, TopLeft, Top, TopRight }
 
     public class TMP_FontAsset : Object { }
 
@@ -183,11 +153,8 @@ namespace TMPro
         public Material fontSharedMaterial;
         public float fontSize = 36;
         public FontStyles fontStyle;
-        public TextAlignmentOptions alignment;
-        public float preferredWidth => fontSize * 0.5f * LongestLine();
+        public float preferredWidth => fontSize * 0.5f * (text ?? "").Split('\n').Max(l => l.Length);
         public float preferredHeight => fontSize * 1.2f * (text ?? "").Split('\n').Length;
-        private int longest;
-        private int LongestLine() { longest = 0; foreach (string l in (text ?? "").Split('\n')) longest = Math.Max(longest, l.Length); return longest; }
         public float renderedWidth => preferredWidth;
         public float renderedHeight => preferredHeight;
         public void ForceMeshUpdate() { }
