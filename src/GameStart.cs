@@ -137,6 +137,9 @@ public static class GameStart
         ui.levelHintBar.gameObject.SetActive(false);
         // The god mode label's text is the scene's; the code only shows and hides it.
         ui.godModeText.text = "God Mode";
+        // The game sets these at run time and tests them for null; the scene leaves them empty.
+        ui.mapRedCrossRectTransform = null;
+        camera.GetComponent<CameraLookat>().player = null;
 
         // The score dialog's seven unit labels, which GameStateScore takes in order.
         for (int i = 1; i <= 7; i++)

@@ -21,6 +21,9 @@ public class GameRun
         }
     }
 
+    /// <summary>What the runs logged (standard error).</summary>
+    public readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+
     public GameRun()
     {
         Directory.CreateDirectory(dataFolder);
@@ -62,7 +65,7 @@ public class GameRun
         info.Environment["GAME_DATA_DIR"] = dataFolder;
         using (Process game = Process.Start(info))
         {
-            game.ErrorDataReceived += (s, e) => { };
+            game.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
             game.BeginErrorReadLine();
             game.StandardInput.Write(string.Join("\n", commands) + "\n");
             game.StandardInput.Close();

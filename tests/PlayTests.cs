@@ -3,20 +3,25 @@ using Xunit;
 public class PlayTests
 {
     [Fact]
-    public void AdventureLevelPlaysTheSnakeEatsAPowerUpAndTheClockRuns()
+    public void AdventureLevelPlaysTheSnakeEatsAPowerUpAndTheClockRunsAndItDiesAtTheWall()
     {
         GameRun run = new GameRun();
         run.Player("Anna", "currentLevelID=3", "singleLevelID=3");
         string output = run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "wait 2", "show",
-            "click LevelMessage_BtnOk", "mouse 1000 384", "hold Space", "wait 1.5", "release Space", "wait 1", "show");
-        string before = output.Substring(0, output.LastIndexOf("state: "));
-        Assert.Contains("toolBarLength/Text: 10/40", before);
-        Assert.Contains("toolBarClock/Text: 2:30", before);
-        string play = GameRun.LastShow(output);
+            "click LevelMessage_BtnOk", "mouse 1000 384", "hold Space", "wait 1.5", "release Space", "wait 1", "show",
+            "hold Space", "wait 8", "show", "wait 4");
+        string[] states = GameRun.Shows(output);
+        Assert.Contains("toolBarLength/Text: 10/40", states[^3]);
+        Assert.Contains("toolBarClock/Text: 2:30", states[^3]);
+        string play = states[^2];
         Assert.StartsWith("state: GameStatePlayLevel", play);
         // Speeding right takes the head over the level's grow-up power-up, worth 13 segments here.
         Assert.Matches(@"toolBarLength/Text: 2\d/40", play);
         Assert.Matches(@"toolBarClock/Text: 2:2\d", play);
+        // On at full speed, it dies at the wall and comes back short; its red cross on the map is
+        // pooled again five seconds later.
+        Assert.Matches(@"toolBarLength/Text: 1\d/40", states[^1]);
+        Assert.DoesNotContain("Exception", run.log.ToString());
     }
 
     [Fact]
