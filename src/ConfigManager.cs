@@ -270,6 +270,14 @@ public class ConfigManager : UnitySingletonPersistent<ConfigManager>
         File.WriteAllText(Path.Combine(configFolder, "trial.txt"), "expiredTime=" + ToText(expiredTime) + Environment.NewLine);
     }
 
+    /// <summary>
+    /// The time left is kept when the game ends before the trial runs out.
+    /// </summary>
+    void OnApplicationQuit()
+    {
+        SaveTrailData();
+    }
+
     #endregion
 
     // Numbers are written and read with '.' whatever the machine's culture.

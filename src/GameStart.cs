@@ -191,6 +191,7 @@ public class TypedCommands
                 output.WriteLine("unknown: " + line);
             }
         }
+        EngineLoop.Quit();
         if (EngineLoop.quitRequested)
         {
             output.WriteLine("the game quit");

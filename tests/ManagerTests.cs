@@ -66,18 +66,28 @@ public class ManagerTests
     }
 
     [Fact]
-    public void WhenTheTrialRunsOutInPlayItsTimeIsSavedTheLauncherStartsAndTheGameQuits()
+    public void TheTrialsTimeLeftIsKeptWhenTheGameIsQuitAndWhenItRunsOutInPlayTheLauncherStartsAndTheGameQuits()
     {
         GameRun run = new GameRun();
         run.Player("Anna");
-        run.Save("trial.txt", "expiredTime=6\n");
-        // The loading scene takes about 11 s; the trial counts from then on.
-        string output = run.Play("wait 12", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk", "wait 3", "show", "wait 3", "show");
+        run.Save("trial.txt", "expiredTime=20\n");
+        // The loading scene takes about 11 s; the trial counts from then on, here for about 12 s.
+        string output = run.Play("wait 12", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk", "wait 9",
+            "press Escape", "click PopMenu_BtnMainMenu", "click Confirm_BtnYes", "wait 1", "click MainMenu_BtnExit", "click Confirm_BtnYes");
+        Assert.Contains("the game quit", output);
+        Assert.DoesNotContain("launcher started", output);
+        Assert.InRange(TrialLeft(run), 7f, 9f);
+
+        output = run.Play("wait 12", "click MainMenu_BtnPlayAdventure", "wait 1", "click LevelMessage_BtnOk", "wait 3", "show", "wait 5", "show");
         Assert.StartsWith("state: GameStatePlayLevel", output);
         Assert.Single(output.Split("state: ").Skip(1));
         Assert.Contains("the game quit", output);
-        Assert.Contains("CandySnakeAdventure launcher started", output);
-        float left = float.Parse(run.Read("trial.txt").Trim().Substring("expiredTime=".Length), CultureInfo.InvariantCulture);
-        Assert.InRange(left, 0f, 0.017f);
+        Assert.Contains("launcher started", output);
+        Assert.InRange(TrialLeft(run), 0f, 0.017f);
+    }
+
+    static float TrialLeft(GameRun run)
+    {
+        return float.Parse(run.Read("trial.txt").Trim().Substring("expiredTime=".Length), CultureInfo.InvariantCulture);
     }
 }

@@ -237,6 +237,12 @@ namespace UnityEngine
             for (int i = 0; i < frames && !quitRequested; i++) RunFrame();
         }
 
+        /// <summary>The game ends (Application.Quit, or the window closes): each live script gets OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour m in Behaviours()) Call(m, "OnApplicationQuit");
+        }
+
         /// <summary>Destroys every object not marked DontDestroyOnLoad (a scene change).</summary>
         internal static void UnloadScene()
         {

@@ -1,5 +1,0 @@
-#!/bin/sh
-# Stand-in for the game's launcher (CandySnakeAdventure.exe), which GameManager.Update starts
-# when the shareware trial runs out. The build copies it into the game's working folder under
-# the name the code starts: .\CandySnakeAdventure.exe
-echo "CandySnakeAdventure launcher started"
