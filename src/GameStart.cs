@@ -227,6 +227,8 @@ public class TypedCommands
                 }
                 return true;
             case "type":
+                // The selected field takes the keys in a frame, as the event system answers.
+                EngineLoop.RunFrame();
                 GameObject selected = EventSystem.current.currentSelectedGameObject;
                 InputField field = selected != null ? Existing<InputField>(selected) : null;
                 if (field == null)
@@ -250,7 +252,15 @@ public class TypedCommands
                 {
                     return false;
                 }
-                Pointer(command, target, command == "slide" ? float.Parse(args.Last(), ci) : 0f);
+                // An exception in a handler is logged and the run goes on, as in the frame loop.
+                try
+                {
+                    Pointer(command, target, command == "slide" ? float.Parse(args.Last(), ci) : 0f);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
                 return true;
         }
         return false;

@@ -149,7 +149,7 @@ public class LevelTests
     public void NewPlayersFirstPlayShowsTheDemoThenLevelOne()
     {
         GameRun run = new GameRun();
-        string output = run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "click enterName_Input", "type Anna", "press Return",
+        string output = run.Play("wait 15", "click MainMenu_BtnPlayAdventure", "type Anna", "press Return",
             "wait 1", "show", "wait 17", "show");
         string[] shows = GameRun.Shows(output);
         Assert.Contains("Analytics showVideo", output);

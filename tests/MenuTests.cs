@@ -21,7 +21,7 @@ public class MenuTests
     static GameRun WithPlayer(string name)
     {
         GameRun run = new GameRun();
-        Menu(run, "click MainMenu_BtnPlayAdventure", "click enterName_Input", "type " + name, "press Return");
+        Menu(run, "click MainMenu_BtnPlayAdventure", "type " + name, "press Return");
         return run;
     }
 
@@ -42,7 +42,7 @@ public class MenuTests
     public void PlayWithNoPlayerAsksTheNameThenCreatesThePlayerAndGoesOn()
     {
         GameRun run = new GameRun();
-        string[] shows = Menu(run, "click MainMenu_BtnPlayAdventure", "show", "click enterName_Input", "type Anna", "show", "press Return", "show");
+        string[] shows = Menu(run, "click MainMenu_BtnPlayAdventure", "show", "type Anna", "show", "press Return", "show");
         Assert.StartsWith("GameStateEnterName", shows[0]);
         Assert.Contains("dialogEnterName/enterName_Input: [Anna]", shows[1]);
         Assert.Contains("Analytics showVideo", shows.Last());
@@ -55,7 +55,7 @@ public class MenuTests
     public void PlayerListCreatesPicksDeletesAndIsKeptForTheNextStart()
     {
         GameRun run = WithPlayer("Anna");
-        string[] shows = Menu(run, "click MainMenu_BtnChangePlayer", "click CreatePlayer_BtnCreate", "click enterName_Input", "type Bob",
+        string[] shows = Menu(run, "click MainMenu_BtnChangePlayer", "click CreatePlayer_BtnCreate", "type Bob",
             "click EnterName_BtnOk", "show", "click CreatePlayer_BtnOk", "show");
         Assert.Contains(Row + "[1]/Text: Anna", shows[0]);
         Assert.Contains(Row + "[2]/Text: Bob", shows[0]);
@@ -76,14 +76,19 @@ public class MenuTests
     }
 
     [Fact]
-    public void AnEmptyNameIsRefusedAndEscapeCancels()
+    public void AnEmptyNameIsRefusedEscapeCancelsAndANameThatCannotBeSavedLeavesTheDialogOpen()
     {
         GameRun run = new GameRun();
-        string[] shows = Menu(run, "click MainMenu_BtnPlayAdventure", "press Return", "type Anna", "show", "press Escape", "show");
+        string[] shows = Menu(run, "click MainMenu_BtnPlayAdventure", "click EnterName_BtnOk", "type Anna", "show", "press Escape", "show");
         Assert.StartsWith("GameStateEnterName", shows[0]);
         Assert.Contains("dialogEnterName/enterName_Input: [Anna]", shows[0]);
         Assert.StartsWith("GameStateMainMenu", shows[1]);
         Assert.DoesNotContain("user=", run.Read("config.txt"));
+
+        // The player's file can't be written: the click's exception is logged and the game goes on.
+        shows = Menu(run, "click MainMenu_BtnPlayAdventure", "type a/b", "click EnterName_BtnOk", "show");
+        Assert.Contains("dialogEnterName/enterName_Input: [a/b]", shows[0]);
+        Assert.Contains("DirectoryNotFoundException", run.log.ToString());
     }
 
     [Fact]
@@ -91,7 +96,7 @@ public class MenuTests
     {
         GameRun run = new GameRun();
         run.Player("Anna", "totalCoins=700");
-        string[] shows = Menu(run, "click MainMenu_BtnChangePlayer", "click CreatePlayer_BtnCreate", "click enterName_Input", "type Anna",
+        string[] shows = Menu(run, "click MainMenu_BtnChangePlayer", "click CreatePlayer_BtnCreate", "type Anna",
             "press Return", "show", "click CreatePlayer_BtnOk", "show");
         Assert.Contains(Row + "/Text: Anna", shows[0]);
         Assert.Contains("dialogMainMenu/CoinText: 700", shows[1]);

@@ -134,7 +134,13 @@ namespace UnityEngine.UI
                 if (v != current) { current = v; onValueChanged.Invoke(v); }
             }
         }
-        public void ActivateInputField() => Select();
+        private bool activate;
+        /// <summary>The field is focused on the next frame.</summary>
+        public void ActivateInputField() => activate = true;
+        void LateUpdate()
+        {
+            if (activate) { activate = false; Select(); }
+        }
     }
 }
 
