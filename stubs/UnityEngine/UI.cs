@@ -8,20 +8,12 @@ using System.Linq;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) => listeners.Add(a);
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-    }
-
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> a) => listeners.Add(a);
-        public void Invoke(T0 v) { foreach (UnityAction<T0> a in listeners.ToArray()) a(v); }
     }
 }
 
@@ -40,7 +32,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { if (currentSystem == null) currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>(); return currentSystem; }
-            set => currentSystem = value;
         }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
@@ -97,43 +88,18 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-        public float minValue, maxValue = 1f;
-        public SliderEvent onValueChanged = new SliderEvent();
         private float current;
-        public float value
-        {
-            get => current;
-            set { float v = Mathf.Clamp(value, minValue, maxValue); if (v != current) { current = v; onValueChanged.Invoke(v); } }
-        }
+        public float value { get => current; set => current = Mathf.Clamp01(value); }
     }
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        private bool on = true;
-        public bool isOn
-        {
-            get => on;
-            set { if (value != on) { on = value; onValueChanged.Invoke(value); } }
-        }
+        public bool isOn = true;
     }
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        private string current = "";
-        public string text
-        {
-            get => current;
-            set
-            {
-                string v = value ?? "";
-                if (v != current) { current = v; onValueChanged.Invoke(v); }
-            }
-        }
+        public string text = "";
         private bool activate;
         /// <summary>The field is focused on the next frame.</summary>
         public void ActivateInputField() => activate = true;
