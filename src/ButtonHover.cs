@@ -301,8 +301,9 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             }
         }
         // Clearing the selection stops the clicked button from keeping keyboard focus, so a later
-        // Return or Escape does not re-trigger it.
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+        // Return or Escape does not re-trigger it; while the name dialog stays open, the name
+        // input field keeps it.
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(UnitySingletonPersistent<StateManager>.Instance.GetGameStateSystem().CurrentStateType == GAMESTATETYPE.GameStateEnterName ? UnitySingletonPersistent<UIManager>.Instance.enterName_Input.gameObject : null);
         Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
     }
 

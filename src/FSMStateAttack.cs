@@ -224,13 +224,16 @@ public class FSMStateAttack : FSMState
 
         if (enemyHead.snakeState == STATETYPE.StateDead)
         {
-            // Cleared so later ticks see no dead target; if there is no compete-eat state, the
-            // next tick's TryAttack gets a null enemy.
+            // Cleared so later ticks see no dead target; the attack state is left either way.
             enemyHead = null;
             // 变更状态
             if (fsmSys.HasState(STATETYPE.StateCompeteEat))
             {
                 fsmSys.ChangeState(STATETYPE.StateCompeteEat);
+            }
+            else
+            {
+                GiveUp();
             }
             return;
         }

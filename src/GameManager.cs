@@ -1132,9 +1132,9 @@ public class GameManager : UnitySingletonPersistent<GameManager>
 
         // Old tiles are detached before new ones are added, so the background keeps only this grid
         // as children. They are not returned to the pool here.
-        foreach (Transform child in levelBackground.transform)
+        for (int i = levelBackground.transform.childCount - 1; i >= 0; i--)
         {
-            child.SetParent(null);
+            levelBackground.transform.GetChild(i).SetParent(null);
         }
 
         for(int i=0; i<28; i++)

@@ -134,9 +134,8 @@ public class GameStateMainMenu : FSMGameState
     public override void Update()
     {
         // Only one team-mode unlock can start per state entry, because the flag is cleared only in
-        // OnEnter. The coin check is strictly greater, so a total equal to CoinsToUnlockTeamMode
-        // does not unlock the mode.
-        if (!UnitySingletonPersistent<PlayerManager>.Instance.teamModeUnlock && !isUnlockAnimationPlaying && UnitySingletonPersistent<PlayerManager>.Instance.totalCoins > UnitySingletonPersistent<ConfigManager>.Instance.CoinsToUnlockTeamMode)
+        // OnEnter. A total of CoinsToUnlockTeamMode or more unlocks the mode.
+        if (!UnitySingletonPersistent<PlayerManager>.Instance.teamModeUnlock && !isUnlockAnimationPlaying && UnitySingletonPersistent<PlayerManager>.Instance.totalCoins >= UnitySingletonPersistent<ConfigManager>.Instance.CoinsToUnlockTeamMode)
         {
             isUnlockAnimationPlaying = true;
             UnlockTeamModeAnimation();

@@ -91,6 +91,10 @@ public class GameStateScore : FSMGameState
         UnitySingletonPersistent<UIManager>.Instance.dialogScore.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 
         windowAnimationTimer.SetActive(true);
+        // A count left unfinished by an earlier visit starts over.
+        congratulationDurationTimer.Reset();
+        congratulationDurationTimer.SetActive(false);
+        startCalcCoins = false;
 
         ChangeDialogLanguage();
         RefreshScoreData();

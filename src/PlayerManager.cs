@@ -163,6 +163,9 @@ public class PlayerManager : UnitySingletonPersistent<PlayerManager>
         currentSpeedUp = 0;
         currentGrowUp = 0;
         currentMouthUp = 0;
+        currentChangeSkin = 0;
+        currentAddTime = 0;
+        currentSpreadCandy = 0;
 
         currentCandy = 0;
         currentCoins = 0;

@@ -15,8 +15,8 @@ public class SensorSystem : MonoBehaviour
     /// </summary>
     private static Collider2D[] colliders = new Collider2D[512];
     /// <summary>
-    /// GetSnakePoints writes the head plus every body segment, so a snake with more than 99
-    /// segments would run past this 100-slot buffer.
+    /// GetSnakePoints writes the head plus every body segment; CalcSnakeMinRadius grows this buffer
+    /// for a snake with more than 99 segments.
     /// </summary>
     private static Vector2[] snakePoints = new Vector2[100];
     /// <summary>
@@ -70,6 +70,10 @@ public class SensorSystem : MonoBehaviour
     /// </summary>
     public static float CalcSnakeMinRadius(SnakeHead _snakeHead,Vector2 _massCenter)
     {
+        if (snakePoints.Length < _snakeHead.bodyList.Count + 1)
+        {
+            snakePoints = new Vector2[_snakeHead.bodyList.Count + 1];
+        }
         // Slot 0 holds the head and slots 1..count-1 hold the body, so count is always at least 1
         // and maxIndex always ends up set.
         int count = GetSnakePoints(_snakeHead, snakePoints);

@@ -107,10 +107,8 @@ public class SkinManager : UnitySingletonPersistent<SkinManager> {
             skinIDs[count] = skinID;
             string contentText = text.text;
 
-            string[] spriteNames = contentText.Split(',');
-            // Length counts split pieces minus the head, so a trailing comma or blank entry makes
-            // it one larger than the kept names, and the index check below then returns null for
-            // that slot.
+            // Blank entries are dropped, so the length counts the body names kept below.
+            string[] spriteNames = contentText.Split(',', System.StringSplitOptions.RemoveEmptyEntries | System.StringSplitOptions.TrimEntries);
             skinIDLengthDict.Add(skinID, spriteNames.Length - 1);
 
             List<string> nameList = new List<string>();
@@ -119,8 +117,6 @@ public class SkinManager : UnitySingletonPersistent<SkinManager> {
                     continue;
                 nameList.Add(spriteName.Trim());
 
-                // Only "_s" and "_m" sprites are loaded, so a Large request always misses the
-                // dictionary and logs an error.
                 string smallName = spriteName.Trim() + "_s";
                 if (!skinSpriteDict.ContainsKey(smallName)) {
                     // A missing resource is still stored as null, so later lookups find the key
@@ -133,6 +129,12 @@ public class SkinManager : UnitySingletonPersistent<SkinManager> {
                 if (!skinSpriteDict.ContainsKey(middleName)) {
                     Sprite sprite = Resources.Load<Sprite>(middleName);
                     skinSpriteDict.Add(middleName, sprite);
+                }
+
+                string largeName = spriteName.Trim() + "_l";
+                if (!skinSpriteDict.ContainsKey(largeName)) {
+                    Sprite sprite = Resources.Load<Sprite>(largeName);
+                    skinSpriteDict.Add(largeName, sprite);
                 }
             }
 
@@ -150,7 +152,7 @@ public class SkinManager : UnitySingletonPersistent<SkinManager> {
             skinIDs[count] = skinID;
 
             string contentText = File.ReadAllText(f, System.Text.Encoding.Unicode);
-            string[] spriteNames = contentText.Split(',');
+            string[] spriteNames = contentText.Split(',', System.StringSplitOptions.RemoveEmptyEntries | System.StringSplitOptions.TrimEntries);
             skinIDLengthDict.Add(skinID, spriteNames.Length - 1);
 
             List<string> nameList = new List<string>();
@@ -169,6 +171,12 @@ public class SkinManager : UnitySingletonPersistent<SkinManager> {
                 if (!skinSpriteDict.ContainsKey(middleName)) {
                     Sprite sprite = Resources.Load<Sprite>(middleName);
                     skinSpriteDict.Add(middleName, sprite);
+                }
+
+                string largeName = spriteName.Trim() + "_l";
+                if (!skinSpriteDict.ContainsKey(largeName)) {
+                    Sprite sprite = Resources.Load<Sprite>(largeName);
+                    skinSpriteDict.Add(largeName, sprite);
                 }
             }
 

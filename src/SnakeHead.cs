@@ -1188,9 +1188,8 @@ public class SnakeHead : MonoBehaviour
                         }
                     }
                     prevPos = currentPos;
-                    // The loop advances past the node just used so the next segment starts
-                    // measuring from the interpolated position, not from the previous node.
-                    current = current.Next;
+                    // The next segment measures from the interpolated position to this same node,
+                    // so no part of the trail is skipped.
                     break;
                 }
                 else

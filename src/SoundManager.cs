@@ -522,6 +522,7 @@ public class SoundManager : UnitySingletonPersistent<SoundManager> {
         if (pitch > 3.0f)
             pitch = 3.0f;
         eatLargeCandy.pitch = pitch;
+        PlayAudio(eatLargeCandy);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public class UnitySingletonPersistent<T> : MonoBehaviour where T : Component
         {
             instance = this as T;
         }
-        else
+        else if (instance != this)
         {
             // Later copies destroy themselves, so the first instance to wake survives across scene
             // loads.

@@ -104,10 +104,10 @@ public class LevelTests
     public void TeamModeUnlocksByCoinsPlaysTeamLevelsAndEndsWithItsMessage()
     {
         GameRun run = new GameRun();
-        run.Player("Bob", "totalCoins=12500");
+        run.Player("Bob", "totalCoins=12499");
         Assert.StartsWith("state: GameStateMainMenu", GameRun.LastShow(run.Play("wait 15", "click MainMenu_BtnTeamMode", "wait 1", "show")));
 
-        run.Player("Bob", "totalCoins=12501");
+        run.Player("Bob", "totalCoins=12500");
         string team = GameRun.LastShow(run.Play("wait 15", "click MainMenu_BtnTeamMode", "wait 1", "show"));
         Assert.Contains("LevelText: Team Level 1", team);
         Assert.Matches(@"toolBarRank/Text: \d/3", team);

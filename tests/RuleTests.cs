@@ -364,4 +364,103 @@ public class RuleTests
         Assert.Equal(1, Player.currentTeamTopNumber);
         Assert.True(Game.TeamIsTopOne(me));
     }
+
+    [Fact]
+    public void AnAttackerLeavesTheAttackWhenItsEnemyDiesAndMeasuresAnyLengthOfEnemy()
+    {
+        Open(41);
+        SnakeHead attacker = Snakes.First(s => !s.isPlayer), enemy = Player.playerSnake;
+        // A snake of over 99 segments, as growth and grow-up power-ups make.
+        enemy.AddBody(120 - enemy.bodyList.Count);
+        Vector2 center = SensorSystem.CalcMassCenter(enemy);
+        float farthest = enemy.bodyList.Select(b => b.transform.position).Append(enemy.transform.position).Max(p => ((Vector2)p - center).magnitude);
+        Assert.Equal(farthest + enemy.transform.localScale.x * enemy.sr.sprite.bounds.size.x / 2, SensorSystem.CalcSnakeMinRadius(enemy, center), 3);
+
+        // Without a compete-eat state to go to, the attacker goes back to wandering.
+        FSMSystem fsm = new FSMSystem();
+        fsm.AddState(new FSMStateWander(attacker));
+        FSMStateAttack attack = new FSMStateAttack(attacker, 20f);
+        fsm.AddState(attack);
+        fsm.ChangeState(STATETYPE.StateAttack);
+        attack.SetEnemy(enemy);
+        enemy.snakeState = STATETYPE.StateDead;
+        attack.Action(attacker);
+        Assert.Equal(STATETYPE.StateWander, fsm.CurrentStateType);
+    }
+
+    [Fact]
+    public void ALevelStartsWithNoneOfTheLastLevelsPowerUpCounts()
+    {
+        Player.currentChangeSkin = Player.currentAddTime = Player.currentSpreadCandy = Player.currentGrowUp = 2;
+        Open(1);
+        Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { Player.currentChangeSkin, Player.currentAddTime, Player.currentSpreadCandy, Player.currentGrowUp });
+    }
+
+    [Fact]
+    public void EverySkinHasItsSpritesInEverySizeAndLargeCandyIsHeard()
+    {
+        SkinManager skins = UnitySingletonPersistent<SkinManager>.Instance;
+        foreach (SKINSIZE size in new[] { SKINSIZE.Small, SKINSIZE.Middle, SKINSIZE.Large })
+        {
+            Assert.NotNull(skins.GetHeadSprite("Blue", size));
+            Assert.NotNull(skins.GetBodySprite("Blue", 4, size));
+        }
+
+        SoundManager sound = UnitySingletonPersistent<SoundManager>.Instance;
+        sound.eatLargeCandy.clip = new AudioClip();
+        sound.PlayEatLargeCandy(10);
+        Assert.True(sound.eatLargeCandy.isPlaying);
+        Assert.Equal(1.5f, sound.eatLargeCandy.pitch, 3);
+    }
+
+    [Fact]
+    public void TheScoreCountsItsCoinsAfreshEachTimeItShows()
+    {
+        Player.levelCoins = 6600;
+        Transform dialog = UnitySingletonPersistent<UIManager>.Instance.dialogScore.transform;
+        UnityEngine.UI.Text levelCoins = dialog.Find("LevelCoinsValue").GetComponent<UnityEngine.UI.Text>();
+        GameObject total = dialog.Find("TotalCoinsValue").gameObject;
+        // Left while counting, then while waiting to count: each next time it waits its 5 s again.
+        foreach (float leaveAt in new[] { 5.6f, 4f })
+        {
+            States.ChangeState(GAMESTATETYPE.GameStateScore);
+            Engine.Do("wait " + leaveAt);
+            States.ChangeState(GAMESTATETYPE.GameStateMainMenu);
+            States.ChangeState(GAMESTATETYPE.GameStateScore);
+            Engine.Do("wait 4.5");
+            Assert.Equal("0", levelCoins.text);
+            Assert.False(total.activeSelf);
+            States.ChangeState(GAMESTATETYPE.GameStateMainMenu);
+        }
+    }
+}
+
+/// <summary>A singleton that another script reads before its own Awake, as a scene's scripts may.</summary>
+[Collection("Engine")]
+public class SingletonTests
+{
+    class Probe : UnitySingletonPersistent<Probe>
+    {
+    }
+
+    class Reader : MonoBehaviour
+    {
+        public Probe seen;
+        void Awake() { seen = Probe.Instance; }
+    }
+
+    [Fact]
+    public void ASingletonReadBeforeItsAwakeStays()
+    {
+        GameObject g = new GameObject("Probe");
+        g.SetActive(false);
+        Reader reader = g.AddComponent<Reader>();
+        Probe probe = g.AddComponent<Probe>();
+        g.SetActive(true);
+        Engine.Do("wait 0.1");
+        Assert.Same(probe, reader.seen);
+        Assert.True(probe);
+        Assert.Same(probe, Probe.Instance);
+        UnityEngine.Object.Destroy(g);
+    }
 }
