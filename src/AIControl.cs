@@ -11,7 +11,7 @@ public class AIControl : MonoBehaviour
 {
     private SnakeHead snakeHead;
     private bool isPlayer;
-    private bool enabled = true;
+    private bool aiEnabled = true;
     public FSMSystem fsmSys;
 
 
@@ -46,12 +46,12 @@ public class AIControl : MonoBehaviour
     /// </summary>
     public void Disable()
     {
-        enabled = false;
+        aiEnabled = false;
     }
 
     public void Enable()
     {
-        enabled = true;
+        aiEnabled = true;
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ public class AIControl : MonoBehaviour
         // Both the local flag and the level pause are checked every frame. A LevelManager
         // singleton instance must exist while this component is active. No per-state work runs
         // while the level is paused or the flag is off.
-        if (enabled && (!UnitySingletonPersistent<LevelManager>.Instance.isPaused))
+        if (aiEnabled && (!UnitySingletonPersistent<LevelManager>.Instance.isPaused))
         {
             fsmSys.Update(snakeHead);
         }

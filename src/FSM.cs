@@ -348,12 +348,12 @@ public class FSMStatePursuitPowerUps : FSMState
         //检查是否需要报仇
         if (fsmSys.HasState(STATETYPE.StateRevenge))
         {
-            Vector3 food = Vector3.zero;
+            Vector3 revengeTarget = Vector3.zero;
             // The 640 is the search range passed to CheckRevenge. The same literal is used in the
             // other states in this file.
-            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
+            if (SensorSystem.CheckRevenge(_snakeHead, ref revengeTarget, 640f))
             {
-                _snakeHead.destination = food;
+                _snakeHead.destination = revengeTarget;
                 fsmSys.ChangeState(STATETYPE.StateRevenge);
             }
         }
@@ -483,10 +483,10 @@ public class FSMStateRevenge : FSMState
         //检查杀手是否还存在
         if (fsmSys.HasState(STATETYPE.StateWander))
         {
-            Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
+            Vector3 revengeTarget = Vector3.zero;
+            if (SensorSystem.CheckRevenge(_snakeHead, ref revengeTarget, 640f))
             {
-                _snakeHead.destination = food;
+                _snakeHead.destination = revengeTarget;
             }
             else
             {
@@ -690,8 +690,8 @@ public class FSMStateToEat : FSMState
         //检查是否找到想吃的蛇大头
         if (fsmSys.HasState(STATETYPE.StateApproach))
         {
-            Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckApproach(_snakeHead, ref food, approachDistance))
+            Vector3 teamPosition = Vector3.zero;
+            if (SensorSystem.CheckApproach(_snakeHead, ref teamPosition, approachDistance))
             {
                 // Unlike the other checks, this one does not assign the found position to the
                 // destination.
@@ -715,12 +715,12 @@ public class FSMStateToEat : FSMState
         //检查是否需要协助攻击
         if (fsmSys.HasState(STATETYPE.StateAssistAttack))
         {
-            SnakeHead _middle = null;
+            SnakeHead _assistAttacker = null;
             SnakeHead _enemy = null;
-            if (SensorSystem.CheckAssistAttack(_snakeHead, ref _middle, ref _enemy))
+            if (SensorSystem.CheckAssistAttack(_snakeHead, ref _assistAttacker, ref _enemy))
             {
                 fsmSys.ChangeState(STATETYPE.StateAssistAttack);
-                (fsmSys.CurrentState as FSMStateAssistAttack).SetAssist(_middle, _enemy);
+                (fsmSys.CurrentState as FSMStateAssistAttack).SetAssist(_assistAttacker, _enemy);
             }
         }
 
@@ -766,10 +766,10 @@ public class FSMStateToEat : FSMState
         //检查是否需要报仇
         if (fsmSys.HasState(STATETYPE.StateRevenge))
         {
-            Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
+            Vector3 revengeTarget = Vector3.zero;
+            if (SensorSystem.CheckRevenge(_snakeHead, ref revengeTarget, 640f))
             {
-                _snakeHead.destination = food;
+                _snakeHead.destination = revengeTarget;
                 fsmSys.ChangeState(STATETYPE.StateRevenge);
             }
         }
@@ -961,8 +961,8 @@ public class FSMStateWander : FSMState
         //检查是否找到想吃的蛇大头
         if (fsmSys.HasState(STATETYPE.StateApproach))
         {
-            Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckApproach(_snakeHead, ref food, approachDistance))
+            Vector3 teamPosition = Vector3.zero;
+            if (SensorSystem.CheckApproach(_snakeHead, ref teamPosition, approachDistance))
             {
                 fsmSys.ChangeState(STATETYPE.StateApproach);
             }
@@ -982,12 +982,12 @@ public class FSMStateWander : FSMState
         //检查是否需要协助攻击
         if (fsmSys.HasState(STATETYPE.StateAssistAttack))
         {
-            SnakeHead _middle = null;
+            SnakeHead _assistAttacker = null;
             SnakeHead _enemy = null;
-            if (SensorSystem.CheckAssistAttack(_snakeHead, ref _middle, ref _enemy))
+            if (SensorSystem.CheckAssistAttack(_snakeHead, ref _assistAttacker, ref _enemy))
             {
                 fsmSys.ChangeState(STATETYPE.StateAssistAttack);
-                (fsmSys.CurrentState as FSMStateAssistAttack).SetAssist(_middle, _enemy);
+                (fsmSys.CurrentState as FSMStateAssistAttack).SetAssist(_assistAttacker, _enemy);
             }
         }
 
@@ -1019,10 +1019,10 @@ public class FSMStateWander : FSMState
         //检查是否需要报仇
         if (fsmSys.HasState(STATETYPE.StateRevenge))
         {
-            Vector3 food = Vector3.zero;
-            if (SensorSystem.CheckRevenge(_snakeHead, ref food, 640f))
+            Vector3 revengeTarget = Vector3.zero;
+            if (SensorSystem.CheckRevenge(_snakeHead, ref revengeTarget, 640f))
             {
-                _snakeHead.destination = food;
+                _snakeHead.destination = revengeTarget;
                 fsmSys.ChangeState(STATETYPE.StateRevenge);
             }
         }

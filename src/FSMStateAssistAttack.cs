@@ -23,9 +23,9 @@ public class FSMStateAssistAttack : FSMState
     {
         avoidanceCheckRadius = _checkRadius;
     }
-    public void SetAssist(SnakeHead _snakeHead,SnakeHead _beAttacked)
+    public void SetAssist(SnakeHead _assistAttacker,SnakeHead _beAttacked)
     {
-        assistAttackerSnakeHead = _snakeHead;
+        assistAttackerSnakeHead = _assistAttacker;
         beAttackedSnakeHead = _beAttacked;
     }
     public void SetEscapeEnclosedDegree(float _degree)

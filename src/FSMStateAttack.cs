@@ -39,12 +39,12 @@ public class FSMStateAttack : FSMState
     /// <summary>
     /// 设置敌人.
     /// </summary>
-    /// <param name="_snakeHead">Snake head.</param>
-    public void SetEnemy(SnakeHead _snakeHead)
+    /// <param name="_enemy">Snake head.</param>
+    public void SetEnemy(SnakeHead _enemy)
     {
         // Marks the target as attacked; OnExit puts it back to wander. A null argument would fail
         // on the state write.
-        enemyHead = _snakeHead;
+        enemyHead = _enemy;
         excludeSnakes[0] = enemyHead;
         enemyHead.snakeState = STATETYPE.StateBeAttacked;
     }

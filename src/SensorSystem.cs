@@ -326,8 +326,8 @@ public class SensorSystem : MonoBehaviour
             if (teamSnakeHeads!=null)
             {
                 bool isTeammate = false;
-                int size1 = teamSnakeHeads.Count;
-                for (int j = 0;j<size1;j++)
+                int teamCount = teamSnakeHeads.Count;
+                for (int j = 0;j<teamCount;j++)
                 {
                     // Compares team IDs and not snake IDs, so any body sharing a team ID with any
                     // listed teammate is skipped.
@@ -448,12 +448,11 @@ public class SensorSystem : MonoBehaviour
     
     public static bool LookForLargeFood(SnakeHead _snakeHead, ref Vector3 _vector3,float _view=100)
     {
-        float viewLength = _view;
         // Searches up to five rings of _view each, 100 to 500 with the default, and returns the
         // nearest large candy in the first ring that is not empty.
         for (int i=0;i<5;++i)
         {
-            float foodDetectorRange = (i+1) * viewLength;
+            float foodDetectorRange = (i+1) * _view;
             int candyLayer = LayerMask.NameToLayer("LargeCandyLayer");
             int layerMask = (1 << candyLayer);
             int num = Physics2D.OverlapCircleNonAlloc(_snakeHead.transform.position, foodDetectorRange, colliders, layerMask);
@@ -487,11 +486,8 @@ public class SensorSystem : MonoBehaviour
     
     public static bool LookForPowerUps(SnakeHead _snakeHead, ref PowerUps _targetPowerUp,float _snakeView=300f)
     {
-        float viewLength = _snakeView;
-        float foodDetectorRange = viewLength;
-        
         int layer = (1 << LayerMask.NameToLayer("PowerUpsLayer"));
-        int size = MyPhysics.OverlapCircleNonAlloc(_snakeHead.transform.position, foodDetectorRange, egos, layer);
+        int size = MyPhysics.OverlapCircleNonAlloc(_snakeHead.transform.position, _snakeView, egos, layer);
 
         if (size < 1)
         {
@@ -499,11 +495,11 @@ public class SensorSystem : MonoBehaviour
         }
         
         // 对于蛋来说
-        float v1 = 100000000f;
-        PowerUps powerUp1 = null;
+        float eggSqrDist = 100000000f;
+        PowerUps eggPowerUp = null;
         // 对于通常的道具来说
-        float v2 = 100000000f;
-        PowerUps powerUp2 = null;
+        float otherSqrDist = 100000000f;
+        PowerUps otherPowerUp = null;
         
         for (int i=0;i<size;i++)
         {
@@ -529,34 +525,34 @@ public class SensorSystem : MonoBehaviour
             {
                 // 优先选择离最近的
                 float sqrMag = (ego.transform.position - _snakeHead.transform.position).sqrMagnitude;
-                if (sqrMag < v1)
+                if (sqrMag < eggSqrDist)
                 {
-                    v1 = sqrMag;
-                    powerUp1 = targetPowerUp;
+                    eggSqrDist = sqrMag;
+                    eggPowerUp = targetPowerUp;
                 }
             }
             else
             {
                 // 优先选择离最近的
                 float sqrMag = (ego.transform.position - _snakeHead.transform.position).sqrMagnitude;
-                if (sqrMag < v2)
+                if (sqrMag < otherSqrDist)
                 {
-                    v2 = sqrMag;
-                    powerUp2 = targetPowerUp;
+                    otherSqrDist = sqrMag;
+                    otherPowerUp = targetPowerUp;
                 }
             }
         }
 
         // With bEggFirst set, a skin-change pickup wins even when an ordinary one is closer.
-        if (_snakeHead.bEggFirst && powerUp1!=null)
+        if (_snakeHead.bEggFirst && eggPowerUp!=null)
         {
-            _targetPowerUp = powerUp1;
+            _targetPowerUp = eggPowerUp;
             return true;
         }
         
-        if (powerUp2!=null)
+        if (otherPowerUp!=null)
         {
-            _targetPowerUp = powerUp2;
+            _targetPowerUp = otherPowerUp;
             return true;
         }
         
@@ -926,11 +922,9 @@ public class SensorSystem : MonoBehaviour
             return false;
         }
         
-        float radius = _radius;
-
         float dist = (_snakeHead.revengeSnakeHead.transform.position - _snakeHead.transform.position).sqrMagnitude;
         // Compares squared distance with the squared radius; at the default of 640 that is 409600.
-        if (dist<Mathf.Pow(radius,2))
+        if (dist<Mathf.Pow(_radius,2))
         {
             _vector3 = _snakeHead.revengeSnakeHead.transform.position;
             return true;
@@ -1025,9 +1019,8 @@ public class SensorSystem : MonoBehaviour
         
         // 检查自己视野范围内的蛇
         float sightDist = 600;
-        float radius = sightDist;
         int layerMask = (1 << LayerMask.NameToLayer("SnakeBodyLayer"));
-        int size = MyPhysics.OverlapCircleNonAlloc(_snakeHead.transform.position, radius, egos, layerMask);
+        int size = MyPhysics.OverlapCircleNonAlloc(_snakeHead.transform.position, sightDist, egos, layerMask);
         
         // This fills the shared uniqueHeads, so callers must not be iterating it from CheckAttack
         // or CheckKillBig at the same time.
@@ -1058,7 +1051,7 @@ public class SensorSystem : MonoBehaviour
             uniqueHeads.Add(snakeBody.snakeID,snakeBody.head);
         }
         
-        float maxSize = -10000;
+        float maxRatio = -10000;
         foreach (KeyValuePair<int,SnakeHead> item in uniqueHeads)
         {
             SnakeHead targetHead = item.Value;
@@ -1080,9 +1073,9 @@ public class SensorSystem : MonoBehaviour
                     // Among qualifying pairs, the teammate with the largest size advantage over
                     // its prey is chosen.
                     float ratio = (float) assistSnakeHead.bodyList.Count/targetHead.bodyList.Count;
-                    if (ratio>maxSize)
+                    if (ratio>maxRatio)
                     {
-                        maxSize = ratio;
+                        maxRatio = ratio;
                         _assistSnakeHead = assistSnakeHead;
                         _beAttackSnakeHead = targetHead;
                     }
