@@ -128,11 +128,11 @@ public class Candy : MonoBehaviour
 
         // This is the squared contact range, computed as head radius times scale plus mouth radius
         // plus 50. For example, radius 20, scale 2 and mouth 10 give 90, and 90 squared is 8100.
-        float distanceToHead = Mathf.Pow(attractSnakeHead.circleCollider2D.radius * attractSnakeHead.transform.localScale.x + attractSnakeHead.mouthRadius + 50, 2);
+        float sqrContactRange = Mathf.Pow(attractSnakeHead.circleCollider2D.radius * attractSnakeHead.transform.localScale.x + attractSnakeHead.mouthRadius + 50, 2);
 
         float speed = attractSpeed * Time.deltaTime;
 
-        if (SqrDistance > distanceToHead)
+        if (SqrDistance > sqrContactRange)
         {
             transform.position = Vector3.MoveTowards(transform.position, attractSnakeHead.transform.position, speed);
         }

@@ -39,10 +39,10 @@ public class FlyKeyEffect : MonoBehaviour
             return;
         }
 
-        Transform playerKeyIcon = UnitySingletonPersistent<UIManager>.Instance.toolBarIconClock_Progress.transform;
+        Transform iconClockTransform = UnitySingletonPersistent<UIManager>.Instance.toolBarIconClock_Progress.transform;
         // The target is recomputed every frame so it follows the icon if the layout moves. The
         // screen point is converted with the main camera.
-        destination = Camera.main.ScreenToWorldPoint(new Vector3(playerKeyIcon.position.x - 75.0f + (id - 1) * 30.0f, playerKeyIcon.position.y - 65.0f, playerKeyIcon.position.z));
+        destination = Camera.main.ScreenToWorldPoint(new Vector3(iconClockTransform.position.x - 75.0f + (id - 1) * 30.0f, iconClockTransform.position.y - 65.0f, iconClockTransform.position.z));
 
         var step = speed * Time.deltaTime;
         transform.position = Vector3.MoveTowards(transform.position, destination, step);

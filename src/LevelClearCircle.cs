@@ -34,15 +34,12 @@ public class LevelClearCircle : MonoBehaviour {
         transform.localScale = new Vector3(transform.localScale.x + multiScale, transform.localScale.y + multiScale, 1);
         float minusAlpha = 0.02f;
         //Changing an Images Alpha  
-        Color newColor = Color.white;
-        float colorAlpha = 1.0f;
-        colorAlpha = sr.color.a - minusAlpha;
+        float colorAlpha = sr.color.a - minusAlpha;
         // Alpha is clamped at zero so further ticks leave the sprite transparent and never
         // negative.
         if (colorAlpha < 0) {
             colorAlpha = 0;
         }
-        newColor = new Color(sr.color.r, sr.color.g, sr.color.b, colorAlpha);
-        sr.color = newColor;
+        sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, colorAlpha);
     }
 }

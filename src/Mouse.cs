@@ -63,9 +63,9 @@ public class Mouse : MonoBehaviour
         isMove = true;
     }
 
-    public void SetDestination(Vector2 _v2)
+    public void SetDestination(Vector2 _destination)
     {
-        destination = _v2;
+        destination = _destination;
     }
 
     public void SetDuration(float _seconds)

@@ -47,20 +47,20 @@ public class MouseMaker : MonoBehaviour
         Vector2 anchoredPosition = Vector2.zero;
         // Picks from 0 to 39. The ranges 0–10, 11–20, 21–30 and 31–39 choose one of four holes, so
         // the first hole gets 11 of the 40 values and the last gets 9.
-        int rand2 = Random.Range(0, 40);
-        if (rand2 <= 10)
+        int holeRand = Random.Range(0, 40);
+        if (holeRand <= 10)
         {
             anchoredPosition = new Vector2(-637.0f, -160.0f * 2);
         }
-        else if (rand2 <= 20)
+        else if (holeRand <= 20)
         {
             anchoredPosition = new Vector2(-177.0f * 2, -185.0f * 2);
         }
-        else if (rand2 <= 30)
+        else if (holeRand <= 30)
         {
             anchoredPosition = new Vector2(70.0f * 2, -289.0f);
         }
-        else if (rand2 <= 40)
+        else if (holeRand <= 40)
         {
             anchoredPosition = new Vector2(342.0f * 2, -180.0f * 2);
         }

@@ -24,9 +24,9 @@ public class MyPhysics
         if ((layerMask & LayerSnakeBody) == LayerSnakeBody)
         {
             List<ExtendGameObject> bodylist = UnitySingletonPersistent<ObjectManager>.Instance.bodyObjectList;
-            int counts1 = bodylist.Count;
+            int bodyCount = bodylist.Count;
 
-            for (int index = 0; index < counts1; index++)
+            for (int index = 0; index < bodyCount; index++)
             {
                 ExtendGameObject target = bodylist[index];
                 // Only objects marked Scened count, so pooled and inactive ones are skipped.
@@ -55,8 +55,8 @@ public class MyPhysics
         if ((layerMask & LayerPowerUps) == LayerPowerUps)
         {
             List<ExtendGameObject> powerupslist = UnitySingletonPersistent<ObjectManager>.Instance.pooledExtendObjects;
-            int counts2 = powerupslist.Count;
-            for (int index = 0; index < counts2; index++)
+            int pooledCount = powerupslist.Count;
+            for (int index = 0; index < pooledCount; index++)
             {
                 ExtendGameObject target = powerupslist[index];
                 if (target.groupName == GROUPNAME.Scened)

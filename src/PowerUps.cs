@@ -96,8 +96,6 @@ public class PowerUps : MonoBehaviour
 
     public Vector3 NewDestPosition()
     {
-        Vector3 pos = UnitySingletonPersistent<GameManager>.Instance.GetRandomPosition(100);
-
-        return pos;
+        return UnitySingletonPersistent<GameManager>.Instance.GetRandomPosition(100);
     }
 }

@@ -339,12 +339,12 @@ public class SnakeHead : MonoBehaviour
         // measured in the 2D plane.
         destination = VectorTool.ZeroZAxis(destination);
         
-        Vector3 posFireToFinal = destination - this.transform.position;
+        Vector3 toDestination = destination - this.transform.position;
         
-        float angleToRotate = Vector2.Angle(headDirection, posFireToFinal);
+        float angleToRotate = Vector2.Angle(headDirection, toDestination);
         // The z of the cross product gives the turn direction: positive turns counterclockwise,
         // negative clockwise.
-        float sign = Mathf.Sign(Vector3.Cross(headDirection, posFireToFinal).z);
+        float sign = Mathf.Sign(Vector3.Cross(headDirection, toDestination).z);
         float rotateAngle = sign * Time.deltaTime * angleSpeed;
         if (Mathf.Abs(rotateAngle) > angleToRotate)
         {
@@ -432,8 +432,8 @@ public class SnakeHead : MonoBehaviour
         
         // Results go into a fixed buffer of 512; candy beyond that in one query is not attracted
         // this frame.
-        int num = Physics2D.OverlapCircleNonAlloc(transform.position, radius, colliders, layerMask);
-        for (int i = 0; i < num; ++i)
+        int hitCount = Physics2D.OverlapCircleNonAlloc(transform.position, radius, colliders, layerMask);
+        for (int i = 0; i < hitCount; ++i)
         {
             Collider2D hit = colliders[i];
             Candy candy = hit.GetComponent<Candy>();
@@ -918,7 +918,6 @@ public class SnakeHead : MonoBehaviour
     /// </summary>
     void AddSnakeBody()
     {
-        float snakeSizeTemp = snakeSize;
         ExtendGameObject seg = UnitySingletonPersistent<ObjectManager>.Instance.GetObjectFromPool(OBJECTTYPE.SNAKEBODY);
         SpriteRenderer sr = seg.GetComponent<SpriteRenderer>();
         SnakeBody snakeBodyScript = seg.GetComponent<SnakeBody>();
@@ -927,7 +926,7 @@ public class SnakeHead : MonoBehaviour
         // The radius starts as half the sprite width and is scaled by the head's scale below.
         snakeBodyScript.colliderRadius = sr.sprite.rect.width / 2f; // the radius form consider width
         snakeBodyScript.rigidBody = seg.GetComponent<Rigidbody2D>();
-        snakeBodyScript.followDistance = (bodyList.Count + 1) * snakeSizeTemp;
+        snakeBodyScript.followDistance = (bodyList.Count + 1) * snakeSize;
         snakeBodyScript.isTail = true;
         snakeBodyScript.head = this;
         snakeBodyScript.snakeID = snakeID;
@@ -1170,13 +1169,12 @@ public class SnakeHead : MonoBehaviour
                     // distance, so the segment sits between two recorded points rather than
                     // snapping to one.
                     float r = followDistance / d;
-                    distance += d * (followDistance / d);
+                    distance += d * r;
                     currentPos = prevPos + v * r;
                     seg.transform.position = currentPos;
-                    Vector3 temp = -1f * v;
                     // The segment faces back along the path toward the head, which is why the step
                     // vector is negated before normalizing.
-                    seg.transform.right = temp.normalized;
+                    seg.transform.right = (-1f * v).normalized;
                     // Once the tail is placed, every older point is discarded, so headPath only
                     // ever holds trail up to the tail. A segment wrongly marked as tail would cut
                     // the path short for the segments behind it.
@@ -1232,8 +1230,8 @@ public class SnakeHead : MonoBehaviour
         float headOriginalSpriteWidth = sr.sprite.rect.width;
         sr.sprite = UnitySingletonPersistent<SkinManager>.Instance.GetHeadSprite(skinID, _skinSize);
         float headCurrentSpriteWidth = sr.sprite.rect.width;
-        float delta = (headOriginalSpriteWidth * 1.5f) / headCurrentSpriteWidth;
-        transform.localScale = new Vector3(delta, delta, 1f);
+        float newScale = (headOriginalSpriteWidth * 1.5f) / headCurrentSpriteWidth;
+        transform.localScale = new Vector3(newScale, newScale, 1f);
         
         // adjust collider radius
         GetComponent<CircleCollider2D>().radius = sr.sprite.rect.width / 2f;
@@ -1251,7 +1249,7 @@ public class SnakeHead : MonoBehaviour
             SnakeBody segment = bodyList[i];
             SpriteRenderer srTemp = segment.sr;
             srTemp.sprite = UnitySingletonPersistent<SkinManager>.Instance.GetBodySprite(skinID, i, _skinSize);
-            segment.transform.localScale = new Vector3(delta, delta, 1f);
+            segment.transform.localScale = new Vector3(newScale, newScale, 1f);
             // Body collider radius is set from sprite width without scale here, unlike
             // AddSnakeBody and GrowScale, which multiply by scale; GrowScale recomputes it on the
             // next scale step.
@@ -1829,12 +1827,12 @@ public class SnakeHead : MonoBehaviour
             count = poolObjectList.Count;
             for (int i = 0; i < count; ++i)
             {
-                ExtendGameObject seg = poolObjectList[i];
-                if (seg.groupName == GROUPNAME.Scened)
+                ExtendGameObject pooledObject = poolObjectList[i];
+                if (pooledObject.groupName == GROUPNAME.Scened)
                 {
-                    if (seg.objectType == OBJECTTYPE.POWERUPSCHANGESKIN || seg.objectType == OBJECTTYPE.POWERUPSCOIN || seg.objectType == OBJECTTYPE.POWERUPSCOLORDIAMOND || seg.objectType == OBJECTTYPE.POWERUPSDIAMOND || seg.objectType == OBJECTTYPE.POWERUPSGROWUP || seg.objectType == OBJECTTYPE.POWERUPSKEY || seg.objectType == OBJECTTYPE.POWERUPSMOUTHUP || seg.objectType == OBJECTTYPE.POWERUPSSPEEDUP || seg.objectType == OBJECTTYPE.POWERUPSADDTIME || seg.objectType == OBJECTTYPE.POWERUPSSPREADCANDY)
+                    if (pooledObject.objectType == OBJECTTYPE.POWERUPSCHANGESKIN || pooledObject.objectType == OBJECTTYPE.POWERUPSCOIN || pooledObject.objectType == OBJECTTYPE.POWERUPSCOLORDIAMOND || pooledObject.objectType == OBJECTTYPE.POWERUPSDIAMOND || pooledObject.objectType == OBJECTTYPE.POWERUPSGROWUP || pooledObject.objectType == OBJECTTYPE.POWERUPSKEY || pooledObject.objectType == OBJECTTYPE.POWERUPSMOUTHUP || pooledObject.objectType == OBJECTTYPE.POWERUPSSPEEDUP || pooledObject.objectType == OBJECTTYPE.POWERUPSADDTIME || pooledObject.objectType == OBJECTTYPE.POWERUPSSPREADCANDY)
                     {
-                        PowerUps powerups = (PowerUps)seg.mainBehaviour;
+                        PowerUps powerups = (PowerUps)pooledObject.mainBehaviour;
                         if ((powerups.transform.position - currentPosition).sqrMagnitude < Mathf.Pow(colliderRadius + powerups.colliderRadius, 2f))
                         {
                             HitPowerUps(powerups);
@@ -1844,9 +1842,9 @@ public class SnakeHead : MonoBehaviour
                 }
                 // Chests use isHitting as an edge trigger: one hit on entering, re-armed only
                 // after leaving the radius.
-                if (seg.groupName == GROUPNAME.Scened && seg.objectType == OBJECTTYPE.POWERUPSCHEST && isPlayer)
+                if (pooledObject.groupName == GROUPNAME.Scened && pooledObject.objectType == OBJECTTYPE.POWERUPSCHEST && isPlayer)
                 {
-                    PowerUps powerups = (PowerUps)seg.mainBehaviour;
+                    PowerUps powerups = (PowerUps)pooledObject.mainBehaviour;
                     if (!powerups.isHitting)
                     {
                         if ((powerups.transform.position - currentPosition).sqrMagnitude < Mathf.Pow(colliderRadius + powerups.colliderRadius, 2f))
