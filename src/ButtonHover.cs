@@ -27,7 +27,7 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     /// When false, hover and click handling are ignored. SetEnable toggles this flag; it has no
     /// effect on the Button component itself.
     /// </summary>
-    private bool enabled = true;
+    private bool buttonEnabled = true;
 
     /// <summary>
     /// Start caches the sprite present at this moment as the resting sprite. Any sprite assigned to
@@ -66,12 +66,12 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
     public void SetEnable(bool _enable)
     {
-        enabled = _enable;
+        buttonEnabled = _enable;
     }
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        if (!enabled) return;
+        if (!buttonEnabled) return;
         // The hotspot is (10, 4) pixels from the texture's top-left corner, which places the click
         // point on the hand's fingertip rather than on the image corner.
         Cursor.SetCursor(cursorHand, new Vector2(10, 4), CursorMode.Auto);
@@ -90,7 +90,7 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        if (!enabled) return;
+        if (!buttonEnabled) return;
         if (hoverSprite != null)
         {
             // These two buttons take their resting artwork from UIManager rather than from the
@@ -98,7 +98,7 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             // them.
             if (this.gameObject.name == "MainMenu_BtnTeamMode" || this.gameObject.name == "MainMenu_BtnMiniGame")
             {
-                if (enabled)
+                if (buttonEnabled)
                 {
                     buttonImage.sprite = UnitySingletonPersistent<UIManager>.Instance.mainMenu_Button;
                 }
@@ -133,7 +133,7 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     /// </summary>
     public void ButtonClick()
     {
-        if (!enabled) return;
+        if (!buttonEnabled) return;
 
         if (this.gameObject.name == "MainMenu_BtnPlayAdventure")
         {
@@ -286,7 +286,7 @@ public class ButtonHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         {
             if (this.gameObject.name == "MainMenu_BtnTeamMode")
             {
-                if (enabled)
+                if (buttonEnabled)
                 {
                     buttonImage.sprite = UnitySingletonPersistent<UIManager>.Instance.mainMenu_Button;
                 }

@@ -167,8 +167,7 @@ public class FSMGameStateSystem
 	public void PopState()
 	{
 		// Pop throws on an empty stack, so each PopState needs a matching earlier push.
-		GAMESTATETYPE pops = gameStateStack.Pop();
-		ChangeState(pops);
+		ChangeState(gameStateStack.Pop());
 	}
     #endregion
 }

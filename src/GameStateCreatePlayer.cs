@@ -67,9 +67,9 @@ public class GameStateCreatePlayer : FSMGameState
 
         foreach (string name in UnitySingletonPersistent<ConfigManager>.Instance.userList)
         {
-            GameObject prefab = GameObject.Instantiate(UnitySingletonPersistent<ObjectManager>.Instance.prefabUIPlayerName) as GameObject;
-            prefab.transform.Find("Text").GetComponent<Text>().text = name;
-            prefab.transform.SetParent(content);
+            GameObject playerNameItem = GameObject.Instantiate(UnitySingletonPersistent<ObjectManager>.Instance.prefabUIPlayerName);
+            playerNameItem.transform.Find("Text").GetComponent<Text>().text = name;
+            playerNameItem.transform.SetParent(content);
 
         }
 

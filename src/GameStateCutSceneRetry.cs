@@ -166,9 +166,9 @@ public class GameStateCutSceneRetry : FSMGameState
         //snakemove
         float stepLength = lineSpeed * bodyCloseEffectTimer.GetDuration();
         Vector3 dest = UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.transform.position;
-        // cover stays false only when every segment already sits on the head; an empty bodyList
-        // therefore goes straight to the explosion.
-        bool cover = false;
+        // anyBodyMoved stays false only when every segment already sits on the head; an empty
+        // bodyList therefore goes straight to the explosion.
+        bool anyBodyMoved = false;
 
         //burn to head
         foreach (var body in UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.bodyList)
@@ -176,11 +176,11 @@ public class GameStateCutSceneRetry : FSMGameState
             if (body.transform.position != dest)
             {
                 body.transform.position = Vector3.MoveTowards(body.transform.position, dest, stepLength);
-                cover = true;
+                anyBodyMoved = true;
             }
         }
 
-        if (!cover)
+        if (!anyBodyMoved)
         {
             bodyCloseEffectTimer.SetActive(false);
             bodyBombEffectTimer.SetActive(true);

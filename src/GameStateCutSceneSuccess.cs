@@ -82,12 +82,12 @@ public class GameStateCutSceneSuccess : FSMGameState
         UnitySingletonPersistent<PlayerManager>.Instance.SavePlayerData();
 
         //create circle
-        ExtendGameObject explode = UnitySingletonPersistent<GameManager>.Instance.CreateEffect("LevelClearCircle");
-        explode.transform.position = new Vector2(UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.transform.position.x, UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.transform.position.y);
+        ExtendGameObject clearCircle = UnitySingletonPersistent<GameManager>.Instance.CreateEffect("LevelClearCircle");
+        clearCircle.transform.position = new Vector2(UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.transform.position.x, UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.transform.position.y);
         // The effect is scaled to a tenth of its size, and it is destroyed after 10 s in case
         // nothing else removes it.
-        explode.transform.localScale = new Vector3(1f / 10, 1f / 10, 1);
-        GameObject.Destroy(explode.gameObject, 10.0f);
+        clearCircle.transform.localScale = new Vector3(1f / 10, 1f / 10, 1);
+        GameObject.Destroy(clearCircle.gameObject, 10.0f);
         //create effect
         particleBlackHole = GameObject.Instantiate(UnitySingletonPersistent<ObjectManager>.Instance.prefabEffectBlackHole).GetComponent<ParticleBlackHole>();
         particleBlackHole.transform.position = UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.transform.position;

@@ -18,8 +18,8 @@ public class GameStateEggLevelEndMessage : FSMGameState
         UnitySingletonPersistent<UIManager>.Instance.uiBlack.SetActive(true);
         // The localized text stores line breaks as {{NewLine}}; a trailing newline is also added.
         // The key must exist in baseLanguageDict, or the lookup throws.
-        string metaString = UnitySingletonPersistent<LanguageManager>.Instance.baseLanguageDict["LevelMessage-EggLevelEnd"].Replace("{{NewLine}}", Environment.NewLine) + Environment.NewLine;
-        UnitySingletonPersistent<UIManager>.Instance.ShowMessageDialog(ref messageAnimationTimer, metaString);
+        string message = UnitySingletonPersistent<LanguageManager>.Instance.baseLanguageDict["LevelMessage-EggLevelEnd"].Replace("{{NewLine}}", Environment.NewLine) + Environment.NewLine;
+        UnitySingletonPersistent<UIManager>.Instance.ShowMessageDialog(ref messageAnimationTimer, message);
     }
 
     public override void OnExit()

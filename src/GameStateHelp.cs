@@ -22,7 +22,7 @@ public class GameStateHelp : FSMGameState
     private float pageSpeed = 5000f;
     private float pageWidth = 992;
 
-    private int pageNumber = 3;
+    private int pageCount = 3;
     private int currentPage = 1;
 
     public GameStateHelp()
@@ -50,7 +50,7 @@ public class GameStateHelp : FSMGameState
     }
 
     /// <summary>
-    /// Targets outside 1..pageNumber, and the current page, are ignored, so button presses at
+    /// Targets outside 1..pageCount, and the current page, are ignored, so button presses at
     /// either end do nothing.
     /// </summary>
     public void SetNewPage(int _page)
@@ -59,7 +59,7 @@ public class GameStateHelp : FSMGameState
         {
             return;
         }
-        if (_page > pageNumber || _page < 1)
+        if (_page > pageCount || _page < 1)
         {
             return;
         }
@@ -120,7 +120,7 @@ public class GameStateHelp : FSMGameState
                 newPageTimer.SetActive(false);
                 buttonPrev.SetActive(true);
                 buttonNext.SetActive(true);
-                if (currentPage == pageNumber)
+                if (currentPage == pageCount)
                 {
                     buttonNext.SetActive(false);
                 }

@@ -172,14 +172,14 @@ public class GameStatePlayLevel : FSMGameState
                 this.messageDelayTimer.SetActive(true);
             }
             else {
-                AIControl contronPlayerAIControl = UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.GetComponent<AIControl>();
+                AIControl playerAI = UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.GetComponent<AIControl>();
                 // AIControl is added only if the snake does not already have one, so replaying the
                 // demo does not stack components.
-                if (contronPlayerAIControl == null) {
-                    contronPlayerAIControl = UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.gameObject.AddComponent<AIControl>();
+                if (playerAI == null) {
+                    playerAI = UnitySingletonPersistent<PlayerManager>.Instance.playerSnake.gameObject.AddComponent<AIControl>();
                 }
-                contronPlayerAIControl.Enable();
-                contronPlayerAIControl.SetAIType(206);
+                playerAI.Enable();
+                playerAI.SetAIType(206);
             }
         }
 
@@ -310,7 +310,7 @@ public class GameStatePlayLevel : FSMGameState
         {
             // The success time is stored in seconds and shown in whole minutes; integer division
             // drops any remainder, so 150 seconds shows as 2.
-            string level_time = Convert.ToInt32(UnitySingletonPersistent<LevelManager>.Instance.levelSuccessTime / 60).ToString();
+            string level_time = (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessTime / 60).ToString();
             messageText += "<sprite index=0> " + UnitySingletonPersistent<LanguageManager>.Instance.baseLanguageDict["LevelMessage-Goals0"].Replace("{{Minutes}}", level_time) + Environment.NewLine;
         }
         if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength != -1)
@@ -412,7 +412,7 @@ public class GameStatePlayLevel : FSMGameState
 
         // Calculate required tool bar icon:
         int totalIcon = 0;
-        float iconWidth = 0;
+        float iconPosX = 0;
         // Only goals whose target is not -1 take a slot, so shown icons pack leftwards in this
         // fixed order with no gaps; the clock always takes the first slot.
         for (int toolBarIndex = 1; toolBarIndex <= 8; toolBarIndex++)
@@ -423,9 +423,9 @@ public class GameStatePlayLevel : FSMGameState
                 totalIcon++;
                 // Icons are spaced 153 units apart plus a 30-unit step per icon, so the first icon
                 // sits at 30, the second at 213 and the third at 396.
-                iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                 toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarClock.GetComponent<RectTransform>();
-                toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
             }
 
             // Toolbar Length:
@@ -434,9 +434,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarLength.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
 
@@ -446,9 +446,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpCoin"] != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarCoin.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
 
@@ -458,9 +458,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilled"] != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarKilled.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
 
@@ -470,9 +470,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpChest"] != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarChest.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
 
@@ -482,9 +482,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPlayerTopNumber"] != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarRank.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
 
@@ -494,9 +494,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpDiamond"] != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarDiamond.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
 
@@ -506,9 +506,9 @@ public class GameStatePlayLevel : FSMGameState
                 if (UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilledBoss"] != -1)
                 {
                     totalIcon++;
-                    iconWidth = (totalIcon - 1) * 153 + totalIcon * 30;
+                    iconPosX = (totalIcon - 1) * 153 + totalIcon * 30;
                     toolBarIconRect = UnitySingletonPersistent<UIManager>.Instance.toolBarBoss.GetComponent<RectTransform>();
-                    toolBarIconRect.anchoredPosition = new Vector2(iconWidth, toolBarIconRect.anchoredPosition.y);
+                    toolBarIconRect.anchoredPosition = new Vector2(iconPosX, toolBarIconRect.anchoredPosition.y);
                 }
             }
             else

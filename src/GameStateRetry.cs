@@ -99,14 +99,14 @@ public class GameStateRetry : FSMGameState
     public void RefreshScoreData()
     {
 
-        float speedCoins = UnitySingletonPersistent<PlayerManager>.Instance.currentLeftTime;
-        float lengthCoins = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayerLength;
-        int powerupCoins = UnitySingletonPersistent<PlayerManager>.Instance.currentMouthUp 
+        float timeLeft = UnitySingletonPersistent<PlayerManager>.Instance.currentLeftTime;
+        float playerLength = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayerLength;
+        int powerUpCount = UnitySingletonPersistent<PlayerManager>.Instance.currentMouthUp 
             + UnitySingletonPersistent<PlayerManager>.Instance.currentSpeedUp 
             + UnitySingletonPersistent<PlayerManager>.Instance.currentGrowUp;
 
-        int candyCoins = UnitySingletonPersistent<PlayerManager>.Instance.currentCandy;
-        int enemyCoins = UnitySingletonPersistent<PlayerManager>.Instance.currentKill + UnitySingletonPersistent<PlayerManager>.Instance.currentKillBoss;
+        int candyCount = UnitySingletonPersistent<PlayerManager>.Instance.currentCandy;
+        int killCount = UnitySingletonPersistent<PlayerManager>.Instance.currentKill + UnitySingletonPersistent<PlayerManager>.Instance.currentKillBoss;
 
 
 
@@ -114,11 +114,11 @@ public class GameStateRetry : FSMGameState
 
         // Weights: 6 per second left, 3 per length unit, 10 per power-up, 1 per candy, 15 per kill
         // (bosses count the same as snakes). Float parts are truncated.
-        int totalTimeLeft = (int)(speedCoins * 6);
-        int totalLength = (int)(lengthCoins * 3);
-        int totalPowerUp = powerupCoins * 10;
-        int totalCandy = candyCoins;
-        int totalEnemy = enemyCoins * 15;
+        int totalTimeLeft = (int)(timeLeft * 6);
+        int totalLength = (int)(playerLength * 3);
+        int totalPowerUp = powerUpCount * 10;
+        int totalCandy = candyCount;
+        int totalEnemy = killCount * 15;
 
         int totalCoins = totalTimeLeft + totalLength + totalPowerUp + totalCandy + totalEnemy;
     }

@@ -142,7 +142,7 @@ public class SkinManager : UnitySingletonPersistent<SkinManager> {
         }
     }
 
-    void LoadSkinSprite2() {
+    void LoadSkinSpriteFromFiles() {
         string[] skinFiles = Directory.GetFiles("./Skin", "*.txt");
         skinIDs = new string[skinFiles.Length];
         int count = -1;

@@ -565,7 +565,7 @@ public class SoundManager : UnitySingletonPersistent<SoundManager> {
         // A source already playing is cloned so overlapping effects don't cut each other off; the
         // clone is destroyed once its clip length has passed.
         if (_as.isPlaying) {
-            AudioSource asClone = (AudioSource)Instantiate(_as);
+            AudioSource asClone = Instantiate(_as);
             asClone.Play();
             StartCoroutine("waitToDestroy", asClone);
         } else {
@@ -582,7 +582,7 @@ public class SoundManager : UnitySingletonPersistent<SoundManager> {
         if (_as == null)
             return;
         if (_as.isPlaying) {
-            AudioSource asClone = (AudioSource)Instantiate(_as);
+            AudioSource asClone = Instantiate(_as);
             asClone.transform.position = _position;
             asClone.transform.SetParent(Camera.main.transform);
             asClone.Play();

@@ -575,7 +575,7 @@ public class UIManager : UnitySingletonPersistent<UIManager>
         // The minimap is refreshed first, together with the goal icons, so both reflect the same
         // frame.
         RefreshMiniMap();
-        float _temp = 0;
+        float _progress = 0;
 
         // The clock icon is always shown, because every level has a time limit.
         if (!GetToolBarIconActive(ToolBarIconType.CLOCK))
@@ -586,15 +586,15 @@ public class UIManager : UnitySingletonPersistent<UIManager>
         // This is the fraction of time remaining, from 1 at the start down to 0. For example, 45
         // seconds left of 60 gives 0.75. At zero or below, the icon switches to its complete
         // state.
-        _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentLeftTime / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessTime;
+        _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentLeftTime / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessTime;
 
-        if (_temp <= 0)
+        if (_progress <= 0)
         {
             SetToolBarIconComplete(ToolBarIconType.CLOCK);
         }
         else
         {
-            SetToolBarIconProgress(ToolBarIconType.CLOCK, _temp);
+            SetToolBarIconProgress(ToolBarIconType.CLOCK, _progress);
             // The seconds are rounded up, so 9.2 seconds left shows as 0:10 and the display never
             // reaches 0 while time remains.
             SetToolBarIconText(ToolBarIconType.CLOCK, SecondsToMin(Mathf.CeilToInt(UnitySingletonPersistent<PlayerManager>.Instance.currentLeftTime)));
@@ -631,14 +631,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
             {
                 // With a target of 50 and a length of 30, the ratio is 0.6. The length values are
                 // already floats here, so no cast is needed, unlike the int goals below.
-                _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentTeamPlayerLength / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength;
-                if (_temp >= 1)
+                _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentTeamPlayerLength / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength;
+                if (_progress >= 1)
                 {
                     SetToolBarIconComplete(ToolBarIconType.LENGTH);
                 }
                 else
                 {
-                    SetToolBarIconProgress(ToolBarIconType.LENGTH, _temp);
+                    SetToolBarIconProgress(ToolBarIconType.LENGTH, _progress);
                     SetToolBarIconText(ToolBarIconType.LENGTH, UnitySingletonPersistent<PlayerManager>.Instance.currentTeamPlayerLength.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength.ToString());
                     if (UnitySingletonPersistent<PlayerManager>.Instance.currentTeamPlayerLength != lastLength)
                     {
@@ -649,14 +649,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
             }
             else
             {
-                _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayerLength / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength;
-                if (_temp >= 1)
+                _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayerLength / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength;
+                if (_progress >= 1)
                 {
                     SetToolBarIconComplete(ToolBarIconType.LENGTH);
                 }
                 else
                 {
-                    SetToolBarIconProgress(ToolBarIconType.LENGTH, _temp);
+                    SetToolBarIconProgress(ToolBarIconType.LENGTH, _progress);
                     SetToolBarIconText(ToolBarIconType.LENGTH, UnitySingletonPersistent<PlayerManager>.Instance.currentPlayerLength.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessPlayerLength.ToString());
                     if (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayerLength != lastLength)
                     {
@@ -676,14 +676,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 SetToolBarIconActive(ToolBarIconType.KILLED, true);
             }
 
-            _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentKill * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilled"];
-            if (_temp >= 1)
+            _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentKill * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilled"];
+            if (_progress >= 1)
             {
                 SetToolBarIconComplete(ToolBarIconType.KILLED);
             }
             else
             {
-                SetToolBarIconProgress(ToolBarIconType.KILLED, _temp);
+                SetToolBarIconProgress(ToolBarIconType.KILLED, _progress);
                 SetToolBarIconText(ToolBarIconType.KILLED, UnitySingletonPersistent<PlayerManager>.Instance.currentKill.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilled"].ToString());
                 if (UnitySingletonPersistent<PlayerManager>.Instance.currentKill != lastKill)
                 {
@@ -700,14 +700,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 SetToolBarIconActive(ToolBarIconType.BOSS, true);
             }
 
-            _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentKillBoss * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilledBoss"];
-            if (_temp >= 1)
+            _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentKillBoss * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilledBoss"];
+            if (_progress >= 1)
             {
                 SetToolBarIconComplete(ToolBarIconType.BOSS);
             }
             else
             {
-                SetToolBarIconProgress(ToolBarIconType.BOSS, _temp);
+                SetToolBarIconProgress(ToolBarIconType.BOSS, _progress);
                 SetToolBarIconText(ToolBarIconType.BOSS, UnitySingletonPersistent<PlayerManager>.Instance.currentKillBoss.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelKilledBoss"].ToString());
                 if (UnitySingletonPersistent<PlayerManager>.Instance.currentKillBoss != lastKillBoss)
                 {
@@ -741,14 +741,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 // current rank 4 and target rank 3, that is 6/7, about 0.86. Reaching rank 3 gives
                 // 1, which shows as complete. A target equal to the worst rank gives division by
                 // zero.
-                _temp = (_highestRank - UnitySingletonPersistent<PlayerManager>.Instance.currentTeamTopNumber) * 1.0f / (_highestRank - UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPlayerTopNumber"]);
-                if (_temp >= 1)
+                _progress = (_highestRank - UnitySingletonPersistent<PlayerManager>.Instance.currentTeamTopNumber) * 1.0f / (_highestRank - UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPlayerTopNumber"]);
+                if (_progress >= 1)
                 {
                     SetToolBarIconComplete(ToolBarIconType.RANK);
                 }
                 else
                 {
-                    SetToolBarIconProgress(ToolBarIconType.RANK, _temp);
+                    SetToolBarIconProgress(ToolBarIconType.RANK, _progress);
                     SetToolBarIconText(ToolBarIconType.RANK, UnitySingletonPersistent<PlayerManager>.Instance.currentTeamTopNumber.ToString() + "/" + _highestRank.ToString());
                 }
                 // The medal sprite is updated on every call, even when the goal is complete, so it
@@ -761,14 +761,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 // the level.
                 float _highestRank = UnitySingletonPersistent<ObjectManager>.Instance.allSnakesList.Count;
 
-                _temp = (_highestRank - UnitySingletonPersistent<PlayerManager>.Instance.currentTopNumber) * 1.0f / (_highestRank - UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPlayerTopNumber"]);
-                if (_temp >= 1)
+                _progress = (_highestRank - UnitySingletonPersistent<PlayerManager>.Instance.currentTopNumber) * 1.0f / (_highestRank - UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPlayerTopNumber"]);
+                if (_progress >= 1)
                 {
                     SetToolBarIconComplete(ToolBarIconType.RANK);
                 }
                 else
                 {
-                    SetToolBarIconProgress(ToolBarIconType.RANK, _temp);
+                    SetToolBarIconProgress(ToolBarIconType.RANK, _progress);
                     SetToolBarIconText(ToolBarIconType.RANK, UnitySingletonPersistent<PlayerManager>.Instance.currentTopNumber.ToString() + "/" + _highestRank.ToString());
                 }
                 SetToolBarIconIcon(ToolBarIconType.RANK, UnitySingletonPersistent<PlayerManager>.Instance.currentTopNumber);
@@ -784,14 +784,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 SetToolBarIconActive(ToolBarIconType.COIN, true);
             }
 
-            _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentCoins * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpCoin"];
-            if (_temp >= 1)
+            _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentCoins * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpCoin"];
+            if (_progress >= 1)
             {
                 SetToolBarIconComplete(ToolBarIconType.COIN);
             }
             else
             {
-                SetToolBarIconProgress(ToolBarIconType.COIN, _temp);
+                SetToolBarIconProgress(ToolBarIconType.COIN, _progress);
                 SetToolBarIconText(ToolBarIconType.COIN, UnitySingletonPersistent<PlayerManager>.Instance.currentCoins.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpCoin"].ToString());
                 if (UnitySingletonPersistent<PlayerManager>.Instance.currentCoins != lastCoin)
                 {
@@ -813,14 +813,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 SetToolBarIconActive(ToolBarIconType.CHEST, true);
             }
 
-            _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentChests * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpChest"];
-            if (_temp >= 1)
+            _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentChests * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpChest"];
+            if (_progress >= 1)
             {
                 SetToolBarIconComplete(ToolBarIconType.CHEST);
             }
             else
             {
-                SetToolBarIconProgress(ToolBarIconType.CHEST, _temp);
+                SetToolBarIconProgress(ToolBarIconType.CHEST, _progress);
                 SetToolBarIconText(ToolBarIconType.CHEST, UnitySingletonPersistent<PlayerManager>.Instance.currentChests.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpChest"].ToString());
                 if (UnitySingletonPersistent<PlayerManager>.Instance.currentChests != lastChests)
                 {
@@ -838,14 +838,14 @@ public class UIManager : UnitySingletonPersistent<UIManager>
                 SetToolBarIconActive(ToolBarIconType.DIAMOND, true);
             }
 
-            _temp = UnitySingletonPersistent<PlayerManager>.Instance.currentDiamonds * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpDiamond"];
-            if (_temp >= 1)
+            _progress = UnitySingletonPersistent<PlayerManager>.Instance.currentDiamonds * 1.0f / UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpDiamond"];
+            if (_progress >= 1)
             {
                 SetToolBarIconComplete(ToolBarIconType.DIAMOND);
             }
             else
             {
-                SetToolBarIconProgress(ToolBarIconType.DIAMOND, _temp);
+                SetToolBarIconProgress(ToolBarIconType.DIAMOND, _progress);
                 SetToolBarIconText(ToolBarIconType.DIAMOND, UnitySingletonPersistent<PlayerManager>.Instance.currentDiamonds.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.levelSuccessDict["levelPowerUpDiamond"].ToString());
                 if (UnitySingletonPersistent<PlayerManager>.Instance.currentDiamonds != lastDiamonds)
                 {
@@ -1211,13 +1211,13 @@ public class UIManager : UnitySingletonPersistent<UIManager>
     /// </summary>
     public void ResetListBoxColor()
     {
-        Transform _viewport = dialogCreatePlayer.transform.Find("CreatePlayer_ScrollView/Viewport/Content");
-        foreach (Transform _child in _viewport)
+        Transform _content = dialogCreatePlayer.transform.Find("CreatePlayer_ScrollView/Viewport/Content");
+        foreach (Transform _child in _content)
         {
             Image _childImage = _child.GetComponent<Image>();
-            Text _childTextText = _child.Find("Text").GetComponent<Text>();
+            Text _childText = _child.Find("Text").GetComponent<Text>();
             _childImage.color = new Color(1, 1, 1, 0);
-            _childTextText.color = new Color32(94, 51, 47, 0xFF);
+            _childText.color = new Color32(94, 51, 47, 0xFF);
         }
     }
     
@@ -1227,8 +1227,8 @@ public class UIManager : UnitySingletonPersistent<UIManager>
     /// </summary>
     public void ListBoxSelect(string _text)
     {
-        Transform _viewport = dialogCreatePlayer.transform.Find("CreatePlayer_ScrollView/Viewport/Content");
-        foreach (Transform _child in _viewport)
+        Transform _content = dialogCreatePlayer.transform.Find("CreatePlayer_ScrollView/Viewport/Content");
+        foreach (Transform _child in _content)
         {
             if (!_child.gameObject.activeSelf)
             {
@@ -1252,8 +1252,8 @@ public class UIManager : UnitySingletonPersistent<UIManager>
     public void ListBoxDeleteItem(string _text)
     {
         Transform _item = null;
-        Transform _viewport = dialogCreatePlayer.transform.Find("CreatePlayer_ScrollView/Viewport/Content");
-        foreach (Transform _child in _viewport)
+        Transform _content = dialogCreatePlayer.transform.Find("CreatePlayer_ScrollView/Viewport/Content");
+        foreach (Transform _child in _content)
         {
             Text _childText = _child.Find("Text").GetComponent<Text>();
 
