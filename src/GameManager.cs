@@ -807,29 +807,28 @@ public class GameManager : UnitySingletonPersistent<GameManager>
     /// </summary>
     public Vector3 GetNextCandyPosition()
     {
-        float xWidthMutiple = 128f;
-        float yWidthMutiple = 128f;
+        float tileWidth = 128f;
+        float tileHeight = 128f;
         if (UnitySingletonPersistent<LevelManager>.Instance.sceneBackgroundID == 2)
         {
-            xWidthMutiple = 512f;
-            yWidthMutiple = 512f;
+            tileWidth = 512f;
+            tileHeight = 512f;
         }
         else if (UnitySingletonPersistent<LevelManager>.Instance.sceneBackgroundID == 3)
         {
-            xWidthMutiple = 512f;
-            yWidthMutiple = 512f;
+            tileWidth = 512f;
+            tileHeight = 512f;
         }
         else if (UnitySingletonPersistent<LevelManager>.Instance.sceneBackgroundID == 4)
         {
-            xWidthMutiple = 574f;
-            yWidthMutiple = 192f;
+            tileWidth = 574f;
+            tileHeight = 192f;
         }
 
-        float x = UnitySingletonPersistent<LevelManager>.Instance.sceneXBlockNum * xWidthMutiple / 2;
-        float y = UnitySingletonPersistent<LevelManager>.Instance.sceneYBlockNum * yWidthMutiple / 2;
+        float x = UnitySingletonPersistent<LevelManager>.Instance.sceneXBlockNum * tileWidth / 2;
+        float y = UnitySingletonPersistent<LevelManager>.Instance.sceneYBlockNum * tileHeight / 2;
 
-        Vector3 v3 = new Vector3(UnityEngine.Random.Range(-x, x), UnityEngine.Random.Range(-y, y));
-        return v3;
+        return new Vector3(UnityEngine.Random.Range(-x, x), UnityEngine.Random.Range(-y, y));
     }
 
     /// <summary>
@@ -838,54 +837,54 @@ public class GameManager : UnitySingletonPersistent<GameManager>
     /// </summary>
     public Vector3 GetRandomPosition(float _distance = 100)
     {
-        int nLayerIndex = LayerMask.NameToLayer(("WallLayer"));
+        int nWallLayerIndex = LayerMask.NameToLayer(("WallLayer"));
         int nHeadLayerIndex = LayerMask.NameToLayer(("SnakeHeadLayer"));
         int nBodyLayerIndex = LayerMask.NameToLayer(("SnakeBodyLayer"));
         
         // Walls and heads use Physics2D. Bodies are checked separately through MyPhysics with its
         // own buffer.
-        int layerMask = (1 << nLayerIndex) | (1 << nHeadLayerIndex);
+        int layerMask = (1 << nWallLayerIndex) | (1 << nHeadLayerIndex);
         int bodyLayerMask = 1 << nBodyLayerIndex;
 
         Vector2 point;
 
-        float xWidthMutiple = 128f;
-        float yWidthMutiple = 128f;
+        float tileWidth = 128f;
+        float tileHeight = 128f;
         if (UnitySingletonPersistent<LevelManager>.Instance.sceneBackgroundID == 2)
         {
-            xWidthMutiple = 512f;
-            yWidthMutiple = 512f;
+            tileWidth = 512f;
+            tileHeight = 512f;
         }
         else if (UnitySingletonPersistent<LevelManager>.Instance.sceneBackgroundID == 3)
         {
-            xWidthMutiple = 512f;
-            yWidthMutiple = 512f;
+            tileWidth = 512f;
+            tileHeight = 512f;
         }
         else if (UnitySingletonPersistent<LevelManager>.Instance.sceneBackgroundID == 4)
         {
-            xWidthMutiple = 574f;
-            yWidthMutiple = 192f;
+            tileWidth = 574f;
+            tileHeight = 192f;
         }
 
-        float x = UnitySingletonPersistent<LevelManager>.Instance.sceneXBlockNum * xWidthMutiple / 2;
-        float y = UnitySingletonPersistent<LevelManager>.Instance.sceneYBlockNum * yWidthMutiple / 2;
+        float x = UnitySingletonPersistent<LevelManager>.Instance.sceneXBlockNum * tileWidth / 2;
+        float y = UnitySingletonPersistent<LevelManager>.Instance.sceneYBlockNum * tileHeight / 2;
         
-        int n1 = -1;
-        int n2 = -1;
+        int bodyHitCount = -1;
+        int wallOrHeadHitCount = -1;
         // Traversal
         do
         {
             point = new Vector2(UnityEngine.Random.Range(-x, x), UnityEngine.Random.Range(-y, y));
-            // If any body is near, continue jumps to the while test with n2 still holding the
-            // previous head and wall result.
-            n1 = MyPhysics.OverlapCircleNonAlloc(point, _distance, egos, bodyLayerMask);
+            // If any body is near, continue jumps to the while test with wallOrHeadHitCount still
+            // holding the previous head and wall result.
+            bodyHitCount = MyPhysics.OverlapCircleNonAlloc(point, _distance, egos, bodyLayerMask);
             if (
-                n1 != 0
+                bodyHitCount != 0
             )
                 continue;
-            n2 = Physics2D.OverlapCircleNonAlloc(point, _distance, colliders, layerMask);
+            wallOrHeadHitCount = Physics2D.OverlapCircleNonAlloc(point, _distance, colliders, layerMask);
         }
-        while (n2 != 0);
+        while (wallOrHeadHitCount != 0);
         
         return point;
     }

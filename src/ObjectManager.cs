@@ -353,7 +353,7 @@ public class ObjectManager : UnitySingletonPersistent<ObjectManager>
 		switch(_ot)
 		{
 		case OBJECTTYPE.SNAKEHEAD:
-			targetObject = Instantiate(prefabSnakeHead) as GameObject;
+			targetObject = Instantiate(prefabSnakeHead);
 			// mainBehaviour caches the object's key component once at creation, so users of a
 			// pooled object can reach it without a GetComponent call on every reuse. The prefab
 			// must carry an ExtendGameObject on its root, because the next line writes through it.
@@ -361,261 +361,261 @@ public class ObjectManager : UnitySingletonPersistent<ObjectManager>
 			returnObject.mainBehaviour = targetObject.GetComponent<SnakeHead>();
 			break;
 		case OBJECTTYPE.SNAKEBODY:
-			targetObject = Instantiate(prefabSnakeBody) as GameObject;
+			targetObject = Instantiate(prefabSnakeBody);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<SnakeBody>();
 			break;
 		case OBJECTTYPE.CANDY1_S:
-			targetObject = Instantiate(prefabCandy1_s) as GameObject;
+			targetObject = Instantiate(prefabCandy1_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY2_S:
-			targetObject = Instantiate(prefabCandy2_s) as GameObject;
+			targetObject = Instantiate(prefabCandy2_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY3_S:
-			targetObject = Instantiate(prefabCandy3_s) as GameObject;
+			targetObject = Instantiate(prefabCandy3_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY4_S:
-			targetObject = Instantiate(prefabCandy4_s) as GameObject;
+			targetObject = Instantiate(prefabCandy4_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY5_S:
-			targetObject = Instantiate(prefabCandy5_s) as GameObject;
+			targetObject = Instantiate(prefabCandy5_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY6_S:
-			targetObject = Instantiate(prefabCandy6_s) as GameObject;
+			targetObject = Instantiate(prefabCandy6_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY7_S:
-			targetObject = Instantiate(prefabCandy7_s) as GameObject;
+			targetObject = Instantiate(prefabCandy7_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY8_S:
-			targetObject = Instantiate(prefabCandy8_s) as GameObject;
+			targetObject = Instantiate(prefabCandy8_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY9_S:
-			targetObject = Instantiate(prefabCandy9_s) as GameObject;
+			targetObject = Instantiate(prefabCandy9_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY10_S:
-			targetObject = Instantiate(prefabCandy10_s) as GameObject;
+			targetObject = Instantiate(prefabCandy10_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY11_S:
-			targetObject = Instantiate(prefabCandy11_s) as GameObject;
+			targetObject = Instantiate(prefabCandy11_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY12_S:
-			targetObject = Instantiate(prefabCandy12_s) as GameObject;
+			targetObject = Instantiate(prefabCandy12_s);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY1_M:
-			targetObject = Instantiate(prefabCandy1_m) as GameObject;
+			targetObject = Instantiate(prefabCandy1_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY2_M:
-			targetObject = Instantiate(prefabCandy2_m) as GameObject;
+			targetObject = Instantiate(prefabCandy2_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY3_M:
-			targetObject = Instantiate(prefabCandy3_m) as GameObject;
+			targetObject = Instantiate(prefabCandy3_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY4_M:
-			targetObject = Instantiate(prefabCandy4_m) as GameObject;
+			targetObject = Instantiate(prefabCandy4_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY5_M:
-			targetObject = Instantiate(prefabCandy5_m) as GameObject;
+			targetObject = Instantiate(prefabCandy5_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY6_M:
-			targetObject = Instantiate(prefabCandy6_m) as GameObject;
+			targetObject = Instantiate(prefabCandy6_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY7_M:
-			targetObject = Instantiate(prefabCandy7_m) as GameObject;
+			targetObject = Instantiate(prefabCandy7_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY8_M:
-			targetObject = Instantiate(prefabCandy8_m) as GameObject;
+			targetObject = Instantiate(prefabCandy8_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY9_M:
-			targetObject = Instantiate(prefabCandy9_m) as GameObject;
+			targetObject = Instantiate(prefabCandy9_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY10_M:
-			targetObject = Instantiate(prefabCandy10_m) as GameObject;
+			targetObject = Instantiate(prefabCandy10_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY11_M:
-			targetObject = Instantiate(prefabCandy11_m) as GameObject;
+			targetObject = Instantiate(prefabCandy11_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.CANDY12_M:
-			targetObject = Instantiate(prefabCandy12_m) as GameObject;
+			targetObject = Instantiate(prefabCandy12_m);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Candy>();
 			break;
 		case OBJECTTYPE.POWERUPSCHEST:
-			targetObject = Instantiate(prefabPowerUpsChest) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsChest);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSCOIN:
-			targetObject = Instantiate(prefabPowerUpsCoin) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsCoin);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSCOLORDIAMOND:
-			targetObject = Instantiate(prefabPowerUpsColorDiamond) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsColorDiamond);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSDIAMOND:
-			targetObject = Instantiate(prefabPowerUpsDiamond) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsDiamond);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSADDTIME:
-			targetObject = Instantiate(prefabPowerUpsAddTime) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsAddTime);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSSPREADCANDY:
-			targetObject = Instantiate(prefabPowerUpsSpreadCandy) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsSpreadCandy);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSGROWUP:
-			targetObject = Instantiate(prefabPowerUpsGrowUp) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsGrowUp);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSKEY:
-			targetObject = Instantiate(prefabPowerUpsKey) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsKey);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSMOUTHUP:
-			targetObject = Instantiate(prefabPowerUpsMouthUp) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsMouthUp);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSSPEEDUP:
-			targetObject = Instantiate(prefabPowerUpsSpeedUp) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsSpeedUp);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		case OBJECTTYPE.POWERUPSCHANGESKIN:
-			targetObject = Instantiate(prefabPowerUpsChangeSkin) as GameObject;
+			targetObject = Instantiate(prefabPowerUpsChangeSkin);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<PowerUps>();
 			break;
 		// Background checker and map marker objects get no mainBehaviour, so it keeps whatever
 		// value the prefab's ExtendGameObject holds.
 		case OBJECTTYPE.BACKGROUNDCHECKER1:
-			targetObject = Instantiate(prefabBackgroundChecker1) as GameObject;
+			targetObject = Instantiate(prefabBackgroundChecker1);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.BACKGROUNDCHECKER2:
-			targetObject = Instantiate(prefabBackgroundChecker2) as GameObject;
+			targetObject = Instantiate(prefabBackgroundChecker2);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.BACKGROUNDCHECKER3:
-			targetObject = Instantiate(prefabBackgroundChecker3) as GameObject;
+			targetObject = Instantiate(prefabBackgroundChecker3);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.BACKGROUNDCHECKER4:
-			targetObject = Instantiate(prefabBackgroundChecker4) as GameObject;
+			targetObject = Instantiate(prefabBackgroundChecker4);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.MAPWHITEPOINT:
-			targetObject = Instantiate(prefabMapWhitePoint) as GameObject;
+			targetObject = Instantiate(prefabMapWhitePoint);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.MAPGREENPOINT:
-			targetObject = Instantiate(prefabMapGreenPoint) as GameObject;
+			targetObject = Instantiate(prefabMapGreenPoint);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.MAPREDPOINT:
-			targetObject = Instantiate(prefabMapRedPoint) as GameObject;
+			targetObject = Instantiate(prefabMapRedPoint);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.MAPREDCROSS:
-			targetObject = Instantiate(prefabMapRedCross) as GameObject;
+			targetObject = Instantiate(prefabMapRedCross);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			break;
 		case OBJECTTYPE.EFFECTMOUTHUP:
-			targetObject = Instantiate(prefabEffectMouthUp) as GameObject;
+			targetObject = Instantiate(prefabEffectMouthUp);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<MouthUpEffect>();
 			break;
 		case OBJECTTYPE.EFFECTBOSSPARTICLE:
-			targetObject = Instantiate(prefabEffectBossParticle) as GameObject;
+			targetObject = Instantiate(prefabEffectBossParticle);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<BossParticleEffect>();
 			break;
 		case OBJECTTYPE.EFFECTCOINPOP:
-			targetObject = Instantiate(prefabEffectCoinPop) as GameObject;
+			targetObject = Instantiate(prefabEffectCoinPop);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<CoinPopEffect>();
 			break;
 		case OBJECTTYPE.EFFECTEMITINDICATOR:
-			targetObject = Instantiate(prefabEffectEmitIndicator) as GameObject;
+			targetObject = Instantiate(prefabEffectEmitIndicator);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<EmitIndicatorEffect>();
 			break;
 		case OBJECTTYPE.EFFECTFLYTIMER:
-			targetObject = Instantiate(prefabEffectFlyTimer) as GameObject;
+			targetObject = Instantiate(prefabEffectFlyTimer);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<FlyTimerEffect>();
 			break;
 		case OBJECTTYPE.EFFECTBLINKING:
-			targetObject = Instantiate(prefabEffectBlinking) as GameObject;
+			targetObject = Instantiate(prefabEffectBlinking);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<BlinkingEffect>();
 			break;
 		case OBJECTTYPE.EFFECTFLYKEY:
-			targetObject = Instantiate(prefabEffectFlyKey) as GameObject;
+			targetObject = Instantiate(prefabEffectFlyKey);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<FlyKeyEffect>();
 			break;
 		case OBJECTTYPE.EFFECTKEYICON:
-			targetObject = Instantiate(prefabEffectKeyIcon) as GameObject;
+			targetObject = Instantiate(prefabEffectKeyIcon);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Image>();
 			break;
 		case OBJECTTYPE.EFFECTBARTOOLTIP:
-			targetObject = Instantiate (prefabEffectBarToolTip) as GameObject;
+			targetObject = Instantiate (prefabEffectBarToolTip);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			// The tooltip's cached component is the TextMeshPro text on the child named
 			// "ToolTipText", not a component on the root. Renaming that child in the prefab makes
@@ -623,17 +623,17 @@ public class ObjectManager : UnitySingletonPersistent<ObjectManager>
 			returnObject.mainBehaviour = targetObject.transform.Find("ToolTipText").GetComponent<TextMeshProUGUI>();
 			break;
 		case OBJECTTYPE.EFFECTMOUSEWHITE:
-			targetObject = Instantiate(prefabEffectMouseWhite) as GameObject;
+			targetObject = Instantiate(prefabEffectMouseWhite);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Mouse>();
 			break;
 		case OBJECTTYPE.EFFECTMOUSEGREY:
-			targetObject = Instantiate(prefabEffectMouseGrey) as GameObject;
+			targetObject = Instantiate(prefabEffectMouseGrey);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Mouse>();
 			break;
 		case OBJECTTYPE.EFFECTPARTICLE:
-			targetObject = Instantiate(prefabEffectParticle) as GameObject;
+			targetObject = Instantiate(prefabEffectParticle);
 			returnObject = targetObject.GetComponent<ExtendGameObject>();
 			returnObject.mainBehaviour = targetObject.GetComponent<Particle> ();
 			break;
