@@ -39,15 +39,15 @@ namespace UnityEngine
             foreach (Component c in source.components)
             {
                 if (c is Transform || c.destroyed) continue;
-                Component n = (Component)Activator.CreateInstance(c.GetType());
-                copy.Attach(n);
-                map[c] = n;
+                Component componentCopy = (Component)Activator.CreateInstance(c.GetType());
+                copy.Attach(componentCopy);
+                map[c] = componentCopy;
             }
             foreach (Transform child in source.transform)
             {
-                GameObject cc = CopyTree(child.gameObject, map);
-                cc.transform.SetParent(copy.transform, false);
-                CopyEngineFields(child, cc.transform);
+                GameObject childCopy = CopyTree(child.gameObject, map);
+                childCopy.transform.SetParent(copy.transform, false);
+                CopyEngineFields(child, childCopy.transform);
             }
             return copy;
         }
